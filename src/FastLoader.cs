@@ -21,6 +21,11 @@ public class FastLoader : MonoBehaviour
 	// Update is called once per frame
 	void LateUpdate ()
 	{
+		if(!doneOnce && mainLoader.done)
+		{
+			doneOnce = true;
+			StartCoroutine(Load());
+		}
 	}
 	
 	IEnumerator Load()

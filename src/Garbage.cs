@@ -1,0 +1,6 @@
+/*
+ * A garbage bin: a mission point that the garbage truck takes and hides.
+ */
+public class Garbage : Point
+{
+}
