@@ -4,6 +4,7 @@
  * fails as well when a script of the game threw.
  */
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -19,13 +20,16 @@ public abstract class GameTest : IDisposable
 	protected GameTest()
 	{
 		Debug.output = null;
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		session = new Session(Path.Combine(dir, "prefs.txt"));
 	}
 
 	/// <summary>Runs the commands and returns what they printed.</summary>
 	protected string Do(params string[] commands)
 	{
-		return string.Concat(commands.Select(c => session.Run(c)));
+		string printed = string.Concat(commands.Select(c => session.Run(c)));
+		Assert.DoesNotContain("error: ", printed);
+		return printed;
 	}
 
 	/// <summary>Launches the game and waits for the main menu.</summary>
@@ -39,9 +43,15 @@ public abstract class GameTest : IDisposable
 	/// <summary>Quits and launches again with the same settings.</summary>
 	protected void Relaunch()
 	{
+		Reopen();
+		Launch();
+	}
+
+	/// <summary>Quits; the next launch keeps the settings.</summary>
+	protected void Reopen()
+	{
 		PlayerPrefs.Save();
 		session = new Session(Path.Combine(dir, "prefs.txt"));
-		Launch();
 	}
 
 	/// <summary>From the main menu into a career level of the mode, on its vehicle of the picker.</summary>

@@ -36,7 +36,8 @@ namespace UnityEngine
 		/// <summary>Destroys every object and clears time, input and pending loads.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject g in objects.ToArray()) g.destroyed = true;
+			build_depth = 0;
+			foreach (GameObject g in objects.Where(o => o.transform.parent == null).ToArray()) DestroyNow(g);
 			objects.Clear();
 			coroutines.Clear();
 			destroy_queue.Clear();
@@ -45,7 +46,6 @@ namespace UnityEngine
 			pending_loads.Clear();
 			pending_scene = null;
 			scene_name = null;
-			build_depth = 0;
 			Time.Reset();
 			Input.Reset();
 			Application.Reset();
