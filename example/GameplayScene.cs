@@ -203,7 +203,7 @@ public static class GameplayScene
 		level.weather = m == 8 ? MapLevel.WeatherType.Snowy : m == 5 ? MapLevel.WeatherType.Rainy : MapLevel.WeatherType.Sunny;
 		if (arena)
 		{
-			level.DestinationPoints = Enumerable.Range(0, 5).Select(i => Point("dest" + i, g, 40 * i, 60)).ToArray();
+			level.DestinationPoints = Enumerable.Range(0, 5).Select(i => Point("dest" + i, g, 40 * i, 100)).ToArray();
 			g.SetActive(false);
 			return level;
 		}
@@ -216,16 +216,16 @@ public static class GameplayScene
 			case 1:
 				for (int i = 1; i <= 3; i++) Thing("rock" + i, g, "rock", 3 * i, 12);
 				Add<UnloadRocksPoint>(Thing("unload_point", g, "rock_unload", 0, 150, false, 8));
-				level.DestinationPoints = new[] { Point("dest0", g, 0, 30, 1), g.transform.Find("unload_point") };
+				level.DestinationPoints = new[] { Point("dest0", g, 0, 100, 1), g.transform.Find("unload_point") };
 				break;
 			case 2:
-				for (int i = 1; i <= 5; i++) Thing("log" + i, g, "log", 2 * i, 40).layer = layer_logs;
-				level.DestinationPoints = new[] { Point("dest0", g, 0, 40, 1) };
+				for (int i = 1; i <= 5; i++) Thing("log" + i, g, "log", 2 * i, 100).layer = layer_logs;
+				level.DestinationPoints = new[] { Point("dest0", g, 0, 100, 1) };
 				break;
 			case 3:
 			case 4:
 				for (int i = 1; i <= 3; i++) Thing("pallet" + i, g, "pallet", 3 * i, 20);
-				level.DestinationPoints = new[] { Point("dest0", g, 0, 20, 4), Point("dest1", g, 0, 160, 5, 0) };
+				level.DestinationPoints = new[] { Point("dest0", g, 0, 100, 4), Point("dest1", g, 0, 200, 5, 0) };
 				break;
 			case 5:
 				level.DestinationPoints = Enumerable.Range(1, 3).Select(i =>
@@ -249,7 +249,7 @@ public static class GameplayScene
 				break;
 			default:
 				for (int i = 1; i <= 5; i++) Thing("snow" + i, g, "snow", 0, 20 * i, false, 3);
-				level.DestinationPoints = new[] { Point("dest0", g, 0, 60, 7), Point("dest1", g, 0, 140) };
+				level.DestinationPoints = new[] { Point("dest0", g, 0, 100, 7), Point("dest1", g, 0, 200) };
 				break;
 		}
 		g.SetActive(false);

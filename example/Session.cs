@@ -18,7 +18,7 @@ using Object = UnityEngine.Object;
 public class Session
 {
 	public const string help = "commands: click NAME | press NAME | release NAME | key KEY | set OBJECT.Component.member VALUE | " +
-		"call OBJECT.Component.Method [ARG...] | contact OBJECT OTHER | frames N | wait SECONDS | show | prefs | tilt X | " +
+		"call OBJECT.Component.Method [ARG...] | contact OBJECT OTHER | separate OBJECT OTHER | frames N | wait SECONDS | show | prefs | tilt X | " +
 		"axis NAME VALUE | touch began|moved|ended X Y | gamepad on|off | peer NAME | leave NAME | outbox | " +
 		"receive NAME INDEX | pick INDEX | quit";
 
@@ -110,10 +110,11 @@ public class Session
 					return r == null ? "" : r + "\n";
 				}
 				case "contact":
+				case "separate":
 				{
 					GameObject a = Find(w[1]), b = Find(w[2]);
 					if (a == null || b == null || !a.activeInHierarchy || !b.activeInHierarchy) return "both must be shown\n";
-					Physics.Contact(a, b);
+					Physics.Contact(a, b, w[0] == "contact");
 					return "";
 				}
 				case "frames": Engine.Frames(int.Parse(w[1])); return "";

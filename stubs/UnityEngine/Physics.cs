@@ -167,20 +167,22 @@ namespace UnityEngine
 			return near;
 		}
 
-		/// <summary>Host side: the two objects' colliders touch, so each object (and the body its
-		/// collider belongs to) is sent OnTriggerEnter with the other's collider.</summary>
-		public static void Contact(GameObject a, GameObject b)
+		/// <summary>Host side: the two objects' colliders start (or stop) touching, so each object,
+		/// and the body its collider belongs to, is sent OnTriggerEnter (or OnTriggerExit) with the
+		/// other's collider.</summary>
+		public static void Contact(GameObject a, GameObject b, bool enter = true)
 		{
 			Collider ca = a.GetComponent<Collider>(), cb = b.GetComponent<Collider>();
-			Send(a, ca, cb);
-			Send(b, cb, ca);
+			string message = enter ? "OnTriggerEnter" : "OnTriggerExit";
+			Send(a, ca, cb, message);
+			Send(b, cb, ca, message);
 		}
 
-		static void Send(GameObject g, Collider own, Collider other)
+		static void Send(GameObject g, Collider own, Collider other, string message)
 		{
-			g.SendMessage("OnTriggerEnter", other);
+			g.SendMessage(message, other);
 			Rigidbody body = own?.attachedRigidbody;
-			if (body != null && body.gameObject != g) body.gameObject.SendMessage("OnTriggerEnter", other);
+			if (body != null && body.gameObject != g) body.gameObject.SendMessage(message, other);
 		}
 
 		/// <summary>Moves each joint's connected body to the joint's anchor.</summary>
