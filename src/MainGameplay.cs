@@ -162,7 +162,7 @@ public class MainGameplay : MonoBehaviour
 		DriveMachine(v, dirs);
 
 		VehicleController vc = v.vehicleController;
-		if (!engine_on && vc.start_engine)
+		if (!engine_on && !win_or_fail && vc.start_engine)
 		{
 			engine_on = true;
 		}

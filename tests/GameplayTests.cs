@@ -40,6 +40,7 @@ public class GameplayTests : GameTest
 	[Fact]
 	public void The_pedals_drive_forward_brake_and_reverse_and_the_vehicles_switch()
 	{
+		Do("gamepad on");
 		Launch();
 		MainGameplay main = Play(0);
 		VehicleController dumper = main.vehicles[0].vehicleController;
@@ -51,7 +52,8 @@ public class GameplayTests : GameTest
 		Assert.Equal(0f, dumper.vehicleSpeed_Km);
 		Do("call dumper.VehicleController.GearReverse", "press gas", "wait 2");
 		Assert.True(dumper.vehicleSpeed_Km < -10);
-		Do("release gas", "call Main.MainGameplay.ChangeVehicle", "press gas", "wait 1");
+		Do("release gas", "call Main.MainGameplay.ChangeVehicle", "press gas", "axis Horizontal -1", "wait 1");
+		Assert.Equal(-0.5f, main.vehicles[1].vehicleController.steering, 2);
 		Assert.Equal(1, main.currVehicle);
 		Assert.Equal(0f, dumper.gas);
 		Assert.True(main.vehicles[1].vehicleController.vehicleSpeed_Km > 5);
@@ -278,8 +280,10 @@ public class GameplayTests : GameTest
 		Assert.Contains("panel_win", Do("show"));
 		Assert.Equal(3, main.win_stars.Count(s => s.activeSelf));
 		Assert.Equal("+2500 XP", Get<UILabel>("val_win_xp").text);
-		Do("call Main.MainGameplay.BackToMenu", "wait 2", "click career", "wait 1", "click next_veh", "click prev_veh");
-		Assert.Contains("val_xp: 11,500", Do("show"));
+		Do("call Main.MainGameplay.BackToMenu", "wait 2", "click career", "wait 1", "click prev_veh", "click vehicle_selected", "wait 1");
+		string menu = Do("show");
+		Assert.Contains("val_xp: 11,500", menu);
+		Assert.Contains("tile_m8_l2 done ***, tile_m8_l3 open", menu);
 	}
 
 	[Fact]
