@@ -51,6 +51,15 @@ public class GameFacebook : MonoBehaviour {
 	private int leaderboardTotal, leaderboardCount;
 	
 	
+	void OnEnable() {
+		// A session opened after a login or permission request replays the pending step.
+		FacebookManager.sessionOpenedEvent += OnNextAction;
+	}
+
+	void OnDisable() {
+		FacebookManager.sessionOpenedEvent -= OnNextAction;
+	}
+
 	/// <summary>
 	/// Replays SaveScore with the stored tempScore when a score post is pending, and resetting to
 	/// none afterwards keeps the post from being replayed twice.

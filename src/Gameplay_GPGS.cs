@@ -134,6 +134,7 @@ public class Gameplay_GPGS : MonoBehaviour
 					
 					players[i].syncPosition = new Vector3((float)vehicle_msg.positionX, (float)vehicle_msg.positionY, (float)vehicle_msg.positionZ);
 					players[i].syncRotation = Quaternion.Euler( new Vector3((float)vehicle_msg.rotationX, (float)vehicle_msg.rotationY, (float)vehicle_msg.rotationZ) );
+					players[i].syncVelocity = new Vector3((float)vehicle_msg.velocityX, (float)vehicle_msg.velocityY, (float)vehicle_msg.velocityZ);
 					
 					players[i].syncSpeed = vehicle_msg.speed;
 				}

@@ -4,7 +4,9 @@
  * sign-in is local and granted when asked, scores, achievements and Facebook scores are kept in
  * memory, snapshots are files beside the PlayerPrefs file, a multiplayer message sent goes to an
  * outbox that the host can read and hand back as a message received from a peer it named, and the
- * billing stand-in takes no payment: every purchase answers unpaid. Not the plug-ins.
+ * billing stand-in takes no payment: every purchase answers unpaid. Facebook's answers reach the
+ * game on the next frame, as the plug-in's messages do, never inside the call that asked for them.
+ * Not the plug-ins.
  */
 using System;
 using System.Collections;
@@ -30,10 +32,42 @@ namespace Prime31
 
 		internal static void Reset()
 		{
+			PluginMessages.Reset();
+			FacebookManager.Reset();
+			GPGManager.Reset();
+			GPGMultiplayerManager.Reset();
+			GoogleIABManager.purchaseSucceededEvent = null;
+			GoogleIABManager.purchaseFailedEvent = null;
 			FacebookAndroid.Reset();
 			PlayGameServices.Reset();
 			GPGMultiplayer.Reset();
 			AdMobAndroid.banner_shown = false;
+		}
+	}
+
+	/// <summary>The plug-in's messages to the game, delivered on the next frame by an object kept
+	/// through scene loads.</summary>
+	internal class PluginMessages : MonoBehaviour
+	{
+		static PluginMessages instance;
+		static readonly List<Action> queue = new List<Action>();
+
+		internal static void Reset() { queue.Clear(); instance = null; }
+
+		internal static void Post(Action message)
+		{
+			queue.Add(message);
+			if (instance != null) return;
+			GameObject g = new GameObject("Prime31Messages");
+			DontDestroyOnLoad(g);
+			instance = g.AddComponent<PluginMessages>();
+		}
+
+		void Update()
+		{
+			Action[] due = queue.ToArray();
+			queue.Clear();
+			foreach (Action message in due) message();
 		}
 	}
 
@@ -46,8 +80,9 @@ namespace Prime31
 	{
 		public static event Action sessionOpenedEvent;
 		public static event Action<string> shareDialogSucceededEvent;
-		internal static void SessionOpened() { sessionOpenedEvent?.Invoke(); }
-		internal static void ShareSucceeded(string postId) { shareDialogSucceededEvent?.Invoke(postId); }
+		internal static void Reset() { sessionOpenedEvent = null; shareDialogSucceededEvent = null; }
+		internal static void SessionOpened() { PluginMessages.Post(() => sessionOpenedEvent?.Invoke()); }
+		internal static void ShareSucceeded(string postId) { PluginMessages.Post(() => shareDialogSucceededEvent?.Invoke(postId)); }
 	}
 
 	public static class FacebookAndroid
@@ -142,6 +177,7 @@ namespace Prime31
 	{
 		public static event Action<GPGSnapshot> loadSnapshotSucceededEvent;
 		public static event Action<GPGSnapshotMetadata> snapshotListUserSelectedSnapshotEvent;
+		internal static void Reset() { loadSnapshotSucceededEvent = null; snapshotListUserSelectedSnapshotEvent = null; }
 		internal static void Loaded(GPGSnapshot s) { loadSnapshotSucceededEvent?.Invoke(s); }
 		internal static void Selected(GPGSnapshotMetadata m) { snapshotListUserSelectedSnapshotEvent?.Invoke(m); }
 	}
@@ -228,6 +264,7 @@ namespace Prime31
 		public static event Action<string> onP2PConnectedEvent;
 		public static event Action<string> onP2PDisconnectedEvent;
 		public static event Action<string, byte[]> onRealTimeMessageReceivedEvent;
+		internal static void Reset() { onRoomConnectedEvent = null; onP2PConnectedEvent = null; onP2PDisconnectedEvent = null; onRealTimeMessageReceivedEvent = null; }
 		internal static void RoomConnected(bool ok) { onRoomConnectedEvent?.Invoke(ok); }
 		internal static void PeerConnected(string id) { onP2PConnectedEvent?.Invoke(id); }
 		internal static void PeerDisconnected(string id) { onP2PDisconnectedEvent?.Invoke(id); }
