@@ -303,6 +303,17 @@ public static class GameplayScene
 		return g;
 	}
 
+	static TrailerMultiplayer RemoteTrailer(string name, GameObject parent)
+	{
+		GameObject t = Obj(name, parent);
+		t.AddComponent<Rigidbody>();
+		return Add<TrailerMultiplayer>(t, x =>
+		{
+			x.stops = Lamp("stops", t); x.blinkers_left = Lamp("blinkers_left", t); x.blinkers_right = Lamp("blinkers_right", t);
+			x.pozitii_spate = Lamp("position_lights", t); x.rear_lights = Lamp("rear_lights", t);
+		});
+	}
+
 	static void Art(string path)
 	{
 		string name = path.Split('/').Last();
@@ -392,19 +403,17 @@ public static class GameplayScene
 		Resources.Register("VehiclesMultiplayer/excavator", () => Remote("excavator", (g, vm) => vm.mp_excavator = Add<MP_Excavator>(g)));
 		Resources.Register("VehiclesMultiplayer/dumper", () => Remote("dumper", (g, vm) => vm.mp_dumper = Add<MP_Dumper>(g)));
 		Resources.Register("VehiclesMultiplayer/cathaul", () => Remote("cathaul", (g, vm) => vm.mp_cathaul = Add<MP_CatHaul>(g)));
-		Resources.Register("VehiclesMultiplayer/logtruck", () => Remote("logtruck", (g, vm) => vm.mp_logtruck = Add<MP_LogTruck>(g)));
+		Resources.Register("VehiclesMultiplayer/logtruck", () => Remote("logtruck", (g, vm) =>
+		{
+			vm.mp_logtruck = Add<MP_LogTruck>(g);
+			vm.trailer = RemoteTrailer("trailer", g);
+		}));
 		foreach (string n in new[] { "flatbed", "garbage", "cement", "tow", "snow" }) Resources.Register("VehiclesMultiplayer/" + n, () => Remote(n));
 		Resources.Register("VehiclesMultiplayer/flatbed_trailer", () =>
 		{
-			GameObject t = Obj("flatbed_trailer");
-			t.AddComponent<Rigidbody>();
-			Add<TrailerMultiplayer>(t, x =>
-			{
-				x.stops = Lamp("stops", t); x.blinkers_left = Lamp("blinkers_left", t); x.blinkers_right = Lamp("blinkers_right", t);
-				x.pozitii_spate = Lamp("position_lights", t); x.rear_lights = Lamp("rear_lights", t);
-			});
-			Add<MP_Flatbed>(t);
-			return t;
+			TrailerMultiplayer t = RemoteTrailer("flatbed_trailer", null);
+			Add<MP_Flatbed>(t.gameObject);
+			return t.gameObject;
 		});
 		Resources.Register("rocks_mp", () => Load("rocks_mp", "rock"));
 		Resources.Register("logs_mp", () => Load("logs_mp", "log"));

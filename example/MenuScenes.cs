@@ -173,7 +173,7 @@ public static class MenuScenes
 		menu.progress_minsplayed = Label("progress_minsplayed", body["stats"]);
 		menu.progress_distance = Label("progress_distance", body["stats"]);
 		menu.progress_slider = Add<UIProgressBar>(Obj("progress_slider", body["stats"]));
-		menu.multiplayer_gpgs = Add<MainMenu_GPGS>(Obj("lobby", body["lobby"]), l =>
+		menu.multiplayer_gpgs = Add<MainMenu_GPGS>(Obj("lobby", go), l =>
 		{
 			l.mainMenu = menu;
 			l.players_grid = Obj("players", body["lobby"]);

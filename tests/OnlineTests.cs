@@ -12,12 +12,7 @@ public class OnlineTests : GameTest
 	{
 		Launch();
 		Do("wait 3");
-		LobbyOnMenu();
 	}
-
-	/// <summary>The host builds the lobby script inside the hidden lobby panel, where it never hears
-	/// the room connect; until MenuScenes keeps it on the menu object, it is moved there.</summary>
-	static void LobbyOnMenu() { Session.Find("lobby").transform.SetParent(Session.Find("MainMenu").transform); }
 
 	static int Last(int id) { return GPGMultiplayer.outbox.FindLastIndex(m => m.data[0] == id); }
 	static int Count(int id) { return GPGMultiplayer.outbox.Count(m => m.data[0] == id); }
@@ -157,7 +152,6 @@ public class OnlineTests : GameTest
 		Launch();
 		Do("click multiplayer", "click join_random");
 		Assert.False(GPGMultiplayer.in_room);
-		LobbyOnMenu();
 		Do("click join_random", "peer alice", "wait 1", "click back_lobby", "wait 1");
 		Assert.False(GPGMultiplayer.in_room);
 		Assert.Null(Session.Find("mp_players"));
