@@ -3,6 +3,7 @@
  * one to drive to next; it then drives from waypoint to waypoint, round and round on a closed road
  * or back along the road at either end, with its headlights on when told. Farther than
  * despawn_distance from its player, or on KillMe, it goes back to the pool and frees its slot.
+ * BikeRider rides the same way, so the spawners' KillAllCars and ChangeTarget reach bikes too.
  */
 using PathologicalGames;
 using UnityEngine;
@@ -16,28 +17,35 @@ public class AI_Car : MonoBehaviour
 	public GameObject[] headlights;
 
 	AI_Traffic traffic;
-	Transform[] waypoints;
-	int next;
-	int direction = 1;
-	bool closed;
-	bool alive;
-	float current_speed;
+	protected Transform[] waypoints;
+	protected int next;
+	protected int direction = 1;
+	protected bool closed;
+	protected bool alive;
+	protected bool on_highway;
+	/// <summary>Share of speed this agent keeps: trucks four fifths, bikes half.</summary>
+	protected float pace = 1f;
 
 	public void Initiate(AI_Traffic spawner, bool closedTrack, Transform[] road, int nextWaypoint, Transform target, bool highway, bool lights, bool truck)
 	{
 		traffic = spawner;
+		Follow(closedTrack, road, nextWaypoint, target);
+		on_highway = highway;
+		pace = truck ? 0.8f : 1f;
+		for (int i = 0; i < headlights.Length; i++)
+		{
+			headlights[i].SetActive(lights);
+		}
+	}
+
+	protected void Follow(bool closedTrack, Transform[] road, int nextWaypoint, Transform target)
+	{
 		closed = closedTrack;
 		waypoints = road;
 		next = nextWaypoint;
 		player = target;
 		direction = 1;
 		alive = true;
-		// Trucks keep to four fifths of the cars' speed.
-		current_speed = (highway ? highway_speed : speed) * (truck ? 0.8f : 1f);
-		for (int i = 0; i < headlights.Length; i++)
-		{
-			headlights[i].SetActive(lights);
-		}
 	}
 
 	void Update()
@@ -52,7 +60,7 @@ public class AI_Car : MonoBehaviour
 			return;
 		}
 		Vector3 target = waypoints[next].position;
-		float step = current_speed * Time.deltaTime;
+		float step = (on_highway ? highway_speed : speed) * pace * Time.deltaTime;
 		if (Vector3.Distance(transform.position, target) <= step)
 		{
 			transform.position = target;
@@ -62,11 +70,12 @@ public class AI_Car : MonoBehaviour
 			}
 			else
 			{
+				// Turns back at either end of an open road.
 				if (next + direction < 0 || next + direction >= waypoints.Length)
 				{
 					direction = -direction;
 				}
-				next += direction;
+				next = Mathf.Clamp(next + direction, 0, waypoints.Length - 1);
 			}
 			return;
 		}
@@ -81,7 +90,12 @@ public class AI_Car : MonoBehaviour
 			return;
 		}
 		alive = false;
-		traffic.DecreaseCars();
+		FreeSlot();
 		PoolManager.Pools["Traffic"].Despawn(transform);
+	}
+
+	protected virtual void FreeSlot()
+	{
+		traffic.DecreaseCars();
 	}
 }

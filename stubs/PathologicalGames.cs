@@ -42,6 +42,5 @@ namespace PathologicalGames
 		}
 
 		public void Despawn(Transform instance) { instance.gameObject.SetActive(false); }
-		public bool IsSpawned(Transform instance) { return spawned.Contains(instance) && instance.gameObject.activeSelf; }
 	}
 }
