@@ -55,11 +55,12 @@ public class AI_Human : MonoBehaviour
 			}
 			else
 			{
+				// Turns back at either end of an open path.
 				if (next + direction < 0 || next + direction >= waypoints.Length)
 				{
 					direction = -direction;
 				}
-				next += direction;
+				next = Mathf.Clamp(next + direction, 0, waypoints.Length - 1);
 			}
 			return;
 		}
