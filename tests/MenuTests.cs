@@ -158,6 +158,8 @@ public class MenuTests : GameTest
 		Assert.Equal(0f, vc.throttleTime);
 		Assert.True(Get<TouchSteeringWheel>("steering_wheel").swheel_mode);
 		Assert.Equal("0 KM/H", Get<UILabel>("val_speed").text);
+		Do("wait 3");
+		Assert.Single(Engine.AllObjects(), g => g.activeInHierarchy && g.GetComponent<AI_Car>()?.GetType() == typeof(AI_Car));
 	}
 
 	[Fact]
