@@ -19,10 +19,7 @@ public class UILabel : UIWidget
 	public string text = string.Empty;
 }
 
-public class UISprite : UIWidget
-{
-	public string spriteName;
-}
+public class UISprite : UIWidget { }
 
 public class UITexture : UIWidget
 {

@@ -28,13 +28,11 @@ namespace UnityEngine
 	{
 		/// <summary>Seconds every clip lasts.</summary>
 		public float clip_length = 0.5f;
-		public string clip_playing { get; private set; }
 		float end_time = -1;
 		public bool isPlaying { get { return Time.time < end_time; } }
 		public bool Play() { return Play("default"); }
 		public bool Play(string clip)
 		{
-			clip_playing = clip;
 			end_time = Time.time + clip_length;
 			return true;
 		}
@@ -69,7 +67,6 @@ namespace UnityEngine
 		public Color GetColor(string property) { return colors.TryGetValue(property, out Color c) ? c : Color.white; }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public void SetTextureOffset(string property, Vector2 offset) { offsets[property] = offset; }
-		public Vector2 GetTextureOffset(string property) { return offsets.TryGetValue(property, out Vector2 v) ? v : Vector2.zero; }
 	}
 
 	public class Renderer : Component
@@ -101,7 +98,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 5;
-		public float fieldOfView = 60;
 	}
 
 	public class Projector : Behaviour

@@ -47,8 +47,6 @@ namespace UnityEngine
 		}
 	}
 
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
@@ -76,8 +74,6 @@ namespace UnityEngine
 		{
 			get { return !destroyed && active_self && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
 		}
-		public bool CompareTag(string t) { return tag == t; }
-
 		public void SetActive(bool value)
 		{
 			if (active_self == value) return;
@@ -129,14 +125,13 @@ namespace UnityEngine
 		}
 
 		/// <summary>Calls the named method, public or private, on every behaviour of this object.</summary>
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		public void SendMessage(string methodName, object value = null)
 		{
 			foreach (Component c in components.ToArray())
 			{
 				if (c is Behaviour b && !c.destroyed) Engine.Call(b, methodName, value);
 			}
 		}
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 	}
 
 	public class Component : Object
@@ -152,7 +147,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
 		public void SendMessage(string methodName, object value = null) { gameObject.SendMessage(methodName, value); }
-		public bool CompareTag(string t) { return gameObject.tag == t; }
 	}
 
 	public class Behaviour : Component
@@ -192,21 +186,6 @@ namespace UnityEngine
 			if (!co.done) Engine.coroutines.Add(co);
 			return co;
 		}
-		public void StopCoroutine(Coroutine co) { if (co != null) co.done = true; }
-		public void StopAllCoroutines()
-		{
-			foreach (Coroutine co in Engine.coroutines.Where(c => c.owner == this)) co.done = true;
-		}
-		public void Invoke(string methodName, float time)
-		{
-			StartCoroutine(Delayed(methodName, time));
-		}
-		IEnumerator Delayed(string methodName, float time)
-		{
-			yield return new WaitForSeconds(time);
-			Engine.Call(this, methodName, null);
-		}
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]

@@ -16,18 +16,13 @@ namespace UnityEngine
 	{
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
-		public static float fixedDeltaTime { get { return Engine.frame_time; } }
-		public static float realtimeSinceStartup { get; private set; }
-		public static int frameCount { get; private set; }
 		public static float timeScale = 1;
 		internal static void Advance(float dt)
 		{
 			deltaTime = dt * timeScale;
 			time += deltaTime;
-			realtimeSinceStartup += dt;
-			frameCount++;
 		}
-		internal static void Reset() { time = deltaTime = realtimeSinceStartup = 0; frameCount = 0; timeScale = 1; }
+		internal static void Reset() { time = deltaTime = 0; timeScale = 1; }
 	}
 
 	public enum KeyCode { None, Escape, Return, Space, Backspace, UpArrow, DownArrow, LeftArrow, RightArrow }
@@ -54,7 +49,6 @@ namespace UnityEngine
 		public static float GetAxis(string name) { return axes.TryGetValue(name, out float v) ? v : 0; }
 		public static string[] GetJoystickNames() { return joysticks.ToArray(); }
 		public static Touch[] touches { get { return touch_list.ToArray(); } }
-		public static int touchCount { get { return touch_list.Count; } }
 
 		// Host side: what the player does this frame.
 		public static void PressKey(KeyCode k) { down.Add(k); }
@@ -96,7 +90,6 @@ namespace UnityEngine
 	public static class SleepTimeout
 	{
 		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public static class SystemInfo
@@ -114,7 +107,6 @@ namespace UnityEngine
 		public static SystemLanguage systemLanguage = FromCulture(CultureInfo.CurrentUICulture.TwoLetterISOLanguageName);
 		public static readonly List<string> opened_urls = new List<string>();
 		public static bool quit_requested;
-		public static string loadedLevelName { get { return Engine.scene_name; } }
 
 		static SystemLanguage FromCulture(string code)
 		{
@@ -144,7 +136,6 @@ namespace UnityEngine
 		public bool isDone { get; internal set; }
 		public float progress { get; internal set; }
 		public bool allowSceneActivation = true;
-		public int priority;
 	}
 
 	/// <summary>A download. There is no network here: every request ends at once with a blank
@@ -164,7 +155,6 @@ namespace UnityEngine
 		/// <summary>Where log lines go; the host prints them.</summary>
 		public static Action<string> output = line => Console.WriteLine(line);
 		public static void Log(object message) { output?.Invoke("log: " + message); }
-		public static void LogWarning(object message) { output?.Invoke("warning: " + message); }
 		public static void LogError(object message) { output?.Invoke("error: " + message); }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 	}
@@ -210,9 +200,6 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { Set(key, value); }
 		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static void SetString(string key, string value) { Set(key, value); }
-		public static bool HasKey(string key) { return Values().ContainsKey(key); }
-		public static void DeleteKey(string key) { dirty |= Values().Remove(key); }
-		public static void DeleteAll() { Values().Clear(); dirty = true; }
 		public static void Save() { dirty = true; Flush(); }
 		/// <summary>Host side: every stored setting.</summary>
 		public static IEnumerable<KeyValuePair<string, object>> entries { get { return Values().ToList(); } }

@@ -8,8 +8,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
-
 	public class Transform : Component, IEnumerable
 	{
 		Vector3 local_position;
@@ -21,7 +19,6 @@ namespace UnityEngine
 		public Transform parent { get { return parent_transform; } set { SetParent(value, true); } }
 		public Transform root { get { return parent_transform == null ? this : parent_transform.root; } }
 		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int i) { return children[i]; }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 		public Transform Find(string n) { return children.FirstOrDefault(c => c.gameObject.name == n); }
 
@@ -43,7 +40,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 localPosition { get { return local_position; } set { local_position = value; } }
-		public Quaternion localRotation { get { return local_rotation; } set { local_rotation = value; } }
 		public Vector3 localScale { get { return local_scale; } set { local_scale = value; } }
 		public Vector3 localEulerAngles { get { return local_rotation.eulerAngles; } set { local_rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return parent_transform == null ? local_scale : Vector3.Scale(parent_transform.lossyScale, local_scale); } }
@@ -72,7 +68,6 @@ namespace UnityEngine
 			return new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
 		}
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
 		/// <summary>Turns by Euler angles about the object's own axes.</summary>
 		public void Rotate(Vector3 euler) { local_rotation = local_rotation * Quaternion.Euler(euler); }
