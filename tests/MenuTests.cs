@@ -15,6 +15,7 @@ public class MenuTests : GameTest
 		Level.SetTotalXP(25000);
 		Level.SetLevel(3);
 		Level.SetTotalTime(150);
+		Level.SetTotalDistance(12.4f);
 		Level.SetLevelInfo(2, 0, 2);
 		Level.SetLevelInfo(2, 9, 2);
 		Level.SetFbLogin(1);
@@ -24,6 +25,8 @@ public class MenuTests : GameTest
 		Assert.Contains("val_coins: 1,500", shown);
 		Assert.Contains("val_xp: 25,000", shown);
 		Assert.Equal("2.5 MIN", Get<UILabel>("progress_minsplayed").text);
+		Assert.Equal("12 KM", Get<UILabel>("progress_distance").text);
+		Assert.Equal("3", Get<UILabel>("progress_curr_level").text);
 		Assert.Equal(0.5f, Get<UIProgressBar>("progress_slider").value, 3);
 		Assert.Equal(1, Level.GetFirstTime());
 		Assert.Equal(1, Level.GetLevelInfo(0, 0));
