@@ -41,7 +41,7 @@ public class TweenAlpha : MonoBehaviour
 	public float from = 1, to = 1, delay, duration = 1;
 	float start_time = -1;
 
-	public void Play(bool forward = true)
+	public void Play()
 	{
 		enabled = true;
 		start_time = Time.time + delay;

@@ -223,8 +223,7 @@ namespace UnityEngine
 			object[] args = ps.Length == 0 ? null : new[] { arg ?? (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) };
 			try
 			{
-				object r = m.Invoke(b, args);
-				if (r is IEnumerator routine && b is MonoBehaviour mb) mb.StartCoroutine(routine);
+				m.Invoke(b, args);
 			}
 			catch (TargetInvocationException e)
 			{

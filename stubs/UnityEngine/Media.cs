@@ -10,8 +10,7 @@ namespace UnityEngine
 {
 	public class AudioSource : Behaviour
 	{
-		public float volume = 1, pitch = 1, spatialBlend, minDistance = 1;
-		public bool loop;
+		public float volume = 1, spatialBlend, minDistance = 1;
 		public bool isPlaying { get; private set; }
 		public int play_count { get; private set; }
 		public void Play() { isPlaying = true; play_count++; }
@@ -36,7 +35,6 @@ namespace UnityEngine
 			end_time = Time.time + clip_length;
 			return true;
 		}
-		public void Stop() { end_time = -1; }
 	}
 
 	public class ParticleSystem : Component
@@ -71,7 +69,6 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		Material[] slots = { new Material() };
 		bool own_copy;
 		public Material sharedMaterial { get { return slots[0]; } set { slots = new[] { value }; own_copy = false; } }

@@ -41,10 +41,6 @@ namespace UnityEngine
 			GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
 			if (go != null) go.transform.root.gameObject.keep_on_load = true;
 		}
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			return Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
-		}
 	}
 
 	public sealed class GameObject : Object
@@ -190,8 +186,6 @@ namespace UnityEngine
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)]
-	public class SerializeField : Attribute { }
 
 	public class YieldInstruction { }
 	public sealed class WaitForSeconds : YieldInstruction

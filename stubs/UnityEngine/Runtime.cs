@@ -142,11 +142,8 @@ namespace UnityEngine
 	/// picture and no text.</summary>
 	public class WWW
 	{
-		public readonly string url;
-		public WWW(string url) { this.url = url; }
+		public WWW(string url) { }
 		public bool isDone { get { return true; } }
-		public string error { get { return null; } }
-		public string text { get { return string.Empty; } }
 		public Texture2D texture { get { return new Texture2D(64, 64); } }
 	}
 
@@ -248,7 +245,6 @@ namespace UnityEngine
 			string file = Path.Combine(root, path + ".txt");
 			return File.Exists(file) ? new TextAsset { name = path.Split('/').Last(), text = File.ReadAllText(file) } : null;
 		}
-		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true, progress = 1 }; }
 	}
 }
