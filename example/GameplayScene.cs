@@ -59,6 +59,8 @@ public static class GameplayScene
 			c.slider_brake = Pedal("brake", hud, p => p.brake = true);
 			c.slider_clutch = Pedal("clutch", hud, p => p.clutch = true);
 		});
+		Add<SteerButton>(Obj("steer_left", hud), b => b.left = true);
+		Add<SteerButton>(Obj("steer_right", hud));
 		Add<TouchSteeringWheel>(Obj("steering_wheel", hud), w => w.main = main);
 		main.popup = Add<Popup>(Obj("popup", hud), p =>
 		{
@@ -216,7 +218,7 @@ public static class GameplayScene
 			case 1:
 				for (int i = 1; i <= 3; i++) Thing("rock" + i, g, "rock", 3 * i, 12);
 				Add<UnloadRocksPoint>(Thing("unload_point", g, "rock_unload", 0, 150, false, 8));
-				level.DestinationPoints = new[] { Point("dest0", g, 0, 100, 1), g.transform.Find("unload_point") };
+				level.DestinationPoints = new[] { Point("dest0", g, 0, 100, 1), Point("dest1", g, 6, 150, 3, 0) };
 				break;
 			case 2:
 				for (int i = 1; i <= 5; i++) Thing("log" + i, g, "log", 2 * i, 100).layer = layer_logs;

@@ -85,6 +85,11 @@ public class MainGameplay : MonoBehaviour
 		else
 		{
 			maplevel.gameObject.SetActive(true);
+			// Each destination point shows in its turn (ShowDestination).
+			foreach (Transform point in maplevel.DestinationPoints)
+			{
+				point.gameObject.SetActive(false);
+			}
 			if (Level.multiplayer == 1)
 			{
 				spawn0 = maplevel.multiplayer_spawnpoints[MainMenu_GPGS.spawn_point];
@@ -166,10 +171,13 @@ public class MainGameplay : MonoBehaviour
 		{
 			engine_on = true;
 		}
-		distance_km += Mathf.Abs(vc.vehicleSpeed_Km) * Time.deltaTime / 3600f;
 		val_speed.text = Mathf.RoundToInt(Mathf.Abs(vc.vehicleSpeed)) + (Level.GetSpeed() == 1 ? " MPH" : " KM/H");
-		int seconds = (int)(Time.time - start_time);
-		val_time.text = (seconds / 60).ToString("00") + ":" + (seconds % 60).ToString("00");
+		if (!win_or_fail)
+		{
+			distance_km += Mathf.Abs(vc.vehicleSpeed_Km) * Time.deltaTime / 3600f;
+			int seconds = (int)(Time.time - start_time);
+			val_time.text = (seconds / 60).ToString("00") + ":" + (seconds % 60).ToString("00");
+		}
 		minimap.gps_player.position = v.transform.position;
 		minimap.gps_player.eulerAngles = new Vector3(0f, v.transform.eulerAngles.y, 0f);
 
@@ -207,7 +215,6 @@ public class MainGameplay : MonoBehaviour
 	{
 		switch (Level.GetGameMode())
 		{
-			case 1: return transported_rocks >= maplevel.rocks_to_transport;
 			case 2: return loaded_logs >= maplevel.logs_to_load;
 			case 5: return collected_garbages >= maplevel.garbages_to_collect;
 			case 6: return cements_transported >= maplevel.cements_to_transport;
@@ -217,8 +224,9 @@ public class MainGameplay : MonoBehaviour
 	}
 
 	/// <summary>A vehicle touched a destination point: the current one, reached by the vehicle it
-	/// asks for, shows its message and moves the mission on. The last one ends the mission of a
-	/// mode that has no target: with pallets on the flatbed in modes 3 and 4, at once in mode 8.</summary>
+	/// asks for, shows its message and moves the mission on. The last one ends the mission: with
+	/// the rocks to transport in the hauler in mode 1, with pallets on the flatbed in modes 3 and 4,
+	/// at once in mode 8.</summary>
 	public void DestinationReached(Vehicle v, Point p)
 	{
 		if (win_or_fail || Level.freeride == 1 || Level.multiplayer == 1 || p.transform != maplevel.DestinationPoints[curr_destination])
@@ -238,7 +246,7 @@ public class MainGameplay : MonoBehaviour
 		{
 			SetNextDestination();
 		}
-		else if (mode == 8 || ((mode == 3 || mode == 4) && loaded_pallets > 0))
+		else if (mode == 8 || ((mode == 3 || mode == 4) && loaded_pallets > 0) || (mode == 1 && transported_rocks >= maplevel.rocks_to_transport))
 		{
 			WinFail(true);
 		}
@@ -285,7 +293,7 @@ public class MainGameplay : MonoBehaviour
 			return;
 		}
 		DriveMachine(vehicles[currVehicle], new float[4]);
-		vehicles[currVehicle].vehicleController.gas = 0f;
+		vehicles[currVehicle].StopMe();
 		vehicles[currVehicle].vehicleController.brakeValue = 0f;
 		currVehicle = (currVehicle + 1) % vehicles.Length;
 		main_camera.target = vehicles[currVehicle].transform;

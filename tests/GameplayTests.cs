@@ -52,10 +52,10 @@ public class GameplayTests : GameTest
 		Assert.Equal(0f, dumper.vehicleSpeed_Km);
 		Do("call dumper.VehicleController.GearReverse", "press gas", "wait 2");
 		Assert.True(dumper.vehicleSpeed_Km < -10);
-		Do("release gas", "call Main.MainGameplay.ChangeVehicle", "press gas", "axis Horizontal -1", "wait 1");
+		Do("release gas", "wait 0.5", "call Main.MainGameplay.ChangeVehicle", "press gas", "axis Horizontal -1", "wait 1");
 		Assert.Equal(-0.5f, main.vehicles[1].vehicleController.steering, 2);
 		Assert.Equal(1, main.currVehicle);
-		Assert.Equal(0f, dumper.gas);
+		Assert.Equal(0f, dumper.vehicleSpeed_Km);
 		Assert.True(main.vehicles[1].vehicleController.vehicleSpeed_Km > 5);
 		Assert.Equal(main.vehicles[1].transform, Get<CamFixed>("main_camera").target);
 	}
@@ -93,6 +93,15 @@ public class GameplayTests : GameTest
 		Assert.True(main.vehicles[0].vehicleController.steer > 0.15f);
 		Do("touch ended 280 152", "wait 2");
 		Assert.Equal(0f, main.vehicles[0].vehicleController.steer);
+
+		Level.SetDrivingMode(1);
+		Relaunch();
+		main = Play(0);
+		vc = main.vehicles[0].vehicleController;
+		Do("press steer_left", "wait 1");
+		Assert.Equal(-0.5f, vc.steering, 1);
+		Do("release steer_left", "frames 1");
+		Assert.Equal(0f, vc.steer);
 	}
 
 	[Fact]
@@ -121,7 +130,7 @@ public class GameplayTests : GameTest
 	}
 
 	[Fact]
-	public void Rocks_in_the_hauler_bed_or_at_the_unload_point_count_toward_the_win()
+	public void Rocks_in_the_hauler_bed_count_and_the_hauler_wins_with_them_at_the_unload_point()
 	{
 		Launch();
 		MainGameplay main = Play(1);
@@ -136,7 +145,11 @@ public class GameplayTests : GameTest
 		Do("set rock1.Transform.position " + bed, "set rock2.Transform.position " + bed, "wait 2.5");
 		Assert.Equal(2, main.transported_rocks);
 		Assert.False(main.win_or_fail);
+		Do("contact cathaul dest0", "contact cathaul dest1");
+		Assert.False(main.win_or_fail);
 		Do("set rock3.Transform.position " + bed, "wait 1");
+		Assert.False(main.win_or_fail);
+		Do("separate cathaul dest1", "contact cathaul dest1");
 		Assert.True(main.win_or_fail);
 	}
 
@@ -201,6 +214,7 @@ public class GameplayTests : GameTest
 		for (int i = 1; i <= 3; i++)
 		{
 			Assert.Equal(i - 1, main.curr_destination);
+			Assert.True(i == 3 || !Shown("bin" + (i + 1)));
 			Do("contact garbage bin" + i);
 			Assert.False(Shown("bin" + i + "/to_hide"));
 			Slider(0, 0, 4);
@@ -216,6 +230,7 @@ public class GameplayTests : GameTest
 	{
 		Launch();
 		MainGameplay main = Play(6);
+		Assert.False(Shown("unload_point"));
 		Do("contact cement refill", "wait 3");
 		Assert.True(main.vehicles[0].rigidbody.isKinematic);
 		Assert.Equal(0, main.curr_destination);
@@ -280,6 +295,8 @@ public class GameplayTests : GameTest
 		Assert.Contains("panel_win", Do("show"));
 		Assert.Equal(3, main.win_stars.Count(s => s.activeSelf));
 		Assert.Equal("+2500 XP", Get<UILabel>("val_win_xp").text);
+		Do("wait 2");
+		Assert.Equal("00:05", Get<UILabel>("val_time").text);
 		Do("call Main.MainGameplay.BackToMenu", "wait 2", "click career", "wait 1", "click prev_veh", "click vehicle_selected", "wait 1");
 		string menu = Do("show");
 		Assert.Contains("val_xp: 11,500", menu);
