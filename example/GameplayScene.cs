@@ -204,6 +204,7 @@ public static class GameplayScene
 		if (arena)
 		{
 			level.DestinationPoints = Enumerable.Range(0, 5).Select(i => Point("dest" + i, g, 40 * i, 100)).ToArray();
+			if (m == 0) Thing("terrain", g, "TerenExcavabil", 0, -2, false, 4);
 			g.SetActive(false);
 			return level;
 		}

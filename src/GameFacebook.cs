@@ -140,6 +140,7 @@ public class GameFacebook : MonoBehaviour {
 		bool status = FacebookAndroid.isSessionValid();
 		if(!status)
 		{
+			tempScore = score;
 			nextAction = NEXT_ACTION_POST_SCORE;
 			FacebookAndroid.login();
 			return;

@@ -14,7 +14,7 @@ public class MP_CatHaul : MonoBehaviour
 
     void LateUpdate()
     {
-        dipper.localEulerAngles = new Vector3(Mathf.Lerp(dipper.localEulerAngles.x, dipper_x, Time.deltaTime * 10), 0, 0);
+        dipper.localEulerAngles = new Vector3(Mathf.LerpAngle(dipper.localEulerAngles.x, dipper_x, Time.deltaTime * 10), 0, 0);
     }
 
     public void SpawnRocks()

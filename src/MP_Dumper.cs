@@ -10,7 +10,7 @@ public class MP_Dumper : MonoBehaviour
 
     void LateUpdate()
     {
-        dipper.localEulerAngles = new Vector3(Mathf.Lerp(dipper.localEulerAngles.x, dipper_x, Time.deltaTime * 10), 0, 0);
+        dipper.localEulerAngles = new Vector3(Mathf.LerpAngle(dipper.localEulerAngles.x, dipper_x, Time.deltaTime * 10), 0, 0);
         pamant.localPosition = new Vector3(pamant.localPosition.x, Mathf.Lerp(pamant.localPosition.y, pamant_y, Time.deltaTime * 10), pamant.localPosition.z);
     }
 }

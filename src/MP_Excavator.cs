@@ -23,10 +23,10 @@ public class MP_Excavator : MonoBehaviour
 
     void LateUpdate()
     {
-        base_pivot.localEulerAngles = new Vector3(0, Mathf.Lerp(base_pivot.localEulerAngles.y, base_pivot_y, Time.deltaTime * 15), 0);
-        boom.localEulerAngles = new Vector3(Mathf.Lerp(boom.localEulerAngles.x, boom_x, Time.deltaTime * 15), 0, 0);
-        stick.localEulerAngles = new Vector3(Mathf.Lerp(stick.localEulerAngles.x, stick_x, Time.deltaTime * 15), 0, 0);
-        bucket.localEulerAngles = new Vector3(Mathf.Lerp(bucket.localEulerAngles.x, bucket_x, Time.deltaTime * 15), 0, 0);
+        base_pivot.localEulerAngles = new Vector3(0, Mathf.LerpAngle(base_pivot.localEulerAngles.y, base_pivot_y, Time.deltaTime * 15), 0);
+        boom.localEulerAngles = new Vector3(Mathf.LerpAngle(boom.localEulerAngles.x, boom_x, Time.deltaTime * 15), 0, 0);
+        stick.localEulerAngles = new Vector3(Mathf.LerpAngle(stick.localEulerAngles.x, stick_x, Time.deltaTime * 15), 0, 0);
+        bucket.localEulerAngles = new Vector3(Mathf.LerpAngle(bucket.localEulerAngles.x, bucket_x, Time.deltaTime * 15), 0, 0);
 
         if (sync_particles == 0)
         {

@@ -218,11 +218,31 @@ public class MainGameplay : MonoBehaviour
 
 	/// <summary>A vehicle touched a destination point: the current one, reached by the vehicle it
 	/// asks for, shows its message and moves the mission on. The last one ends the mission of a
-	/// mode that has no target: with pallets on the flatbed in modes 3 and 4, at once in mode 8.</summary>
+	/// mode that has no target: with pallets on the flatbed in modes 3 and 4, at once in mode 8.
+	/// In a match the hauler, log truck and flatbed, as the dumper, take their load at destination 0
+	/// and deliver it at a random other point for 1000 XP.</summary>
 	public void DestinationReached(Vehicle v, Point p)
 	{
-		if (win_or_fail || Level.freeride == 1 || Level.multiplayer == 1 || p.transform != maplevel.DestinationPoints[curr_destination])
+		if (win_or_fail || Level.freeride == 1 || p.transform != maplevel.DestinationPoints[curr_destination])
 		{
+			return;
+		}
+		if (Level.multiplayer == 1)
+		{
+			bool loading = curr_destination == 0;
+			if (v.cathaul != null) { if (loading) v.cathaul.SpawnRocksMP(); else v.cathaul.UnloadedRocksMP(); }
+			else if (v.logtruck != null) { if (loading) v.logtruck.SpawnLogsMP(); else v.logtruck.DespawnLogsMP(); }
+			else if (v.flatbed_trailer != null) { if (loading) v.flatbed_trailer.SpawnLoadMP(); else v.flatbed_trailer.DespawnLoadMP(); }
+			else return;
+			if (loading)
+			{
+				SetMPDest(Random.Range(1, maplevel.DestinationPoints.Length));
+			}
+			else
+			{
+				PopupXP("GOOD JOB!", 1000);
+				SetMPDest(0);
+			}
 			return;
 		}
 		if (p.required_vehicle_id != -1 && p.required_vehicle_id != v.id)

@@ -3,8 +3,9 @@
  * and lists the room's players: a MpPlayerStats row each, and a UIPlayer record for each other
  * player on an object kept through the scene load, which Gameplay_GPGS reads in the match.
  * IAmReady tells the room this player is ready (GPGMessage). When every player is ready the host
- * (Level.host 1) sends each other player its spawn point (SpawnPointMessage) and starts the match;
- * a guest starts when its spawn point arrives.
+ * (Level.host 1), or in a room with no inviter (a quick match) the first player in the room's
+ * order, sends each other player its spawn point (SpawnPointMessage) and starts the match; a guest
+ * starts when its spawn point arrives, and in an invited room marks its sender as the host.
  */
 using System.Collections.Generic;
 using Prime31;
@@ -99,7 +100,7 @@ public class MainMenu_GPGS : MonoBehaviour
 			stats.money.text = ready.Contains(p.participantId) ? "READY" : "WAITING";
 			if (p.participantId != me)
 			{
-				players_holder.AddComponent<UIPlayer>().Setup(p.participantId, p.displayName, string.Empty, Level.host == 1 ? 0 : 1);
+				players_holder.AddComponent<UIPlayer>().Setup(p.participantId, p.displayName, string.Empty, 0);
 			}
 		}
 	}
@@ -139,7 +140,8 @@ public class MainMenu_GPGS : MonoBehaviour
 		RefreshPlayersList();
 
 		List<GPGMultiplayerParticipant> participants = GPGMultiplayer.getParticipants(true);
-		if (Level.host != 1 || participants.Count < 2)
+		bool sender = Level.host == 1 || (!GPGMultiplayer.hasInviter() && participants[0].participantId == GPGMultiplayer.getCurrentPlayerParticipantId());
+		if (!sender || participants.Count < 2)
 		{
 			return;
 		}
@@ -179,6 +181,13 @@ public class MainMenu_GPGS : MonoBehaviour
 		}
 		else if (bytes[0] == msg_spawnpoint)
 		{
+			foreach (UIPlayer uip in players_holder.GetComponents<UIPlayer>())
+			{
+				if (uip.p_id == senderParticipantId && GPGMultiplayer.hasInviter())
+				{
+					uip.isHost = 1;
+				}
+			}
 			StartMatch(SpawnPointMessage.Deserialize(bytes).spawn);
 		}
 	}

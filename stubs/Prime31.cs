@@ -278,27 +278,32 @@ namespace Prime31
 		public byte[] data;
 	}
 
-	/// <summary>A room of this player and the peers the host names; what is sent waits in the
-	/// outbox.</summary>
+	/// <summary>A room of this player and the peers the host names, in the order they joined;
+	/// what is sent waits in the outbox.</summary>
 	public static class GPGMultiplayer
 	{
 		const string self_id = "p_self";
 		static readonly List<GPGMultiplayerParticipant> room = new List<GPGMultiplayerParticipant>();
 		public static readonly List<OutboxMessage> outbox = new List<OutboxMessage>();
 		public static bool in_room { get; private set; }
+		static bool invited;
 
-		internal static void Reset() { room.Clear(); outbox.Clear(); in_room = false; }
+		internal static void Reset() { room.Clear(); outbox.Clear(); in_room = false; invited = false; }
 
-		static void Open()
+		static void Open(bool by_invitation)
 		{
 			room.Clear();
 			room.Add(new GPGMultiplayerParticipant { participantId = self_id, displayName = LocalPlayer.name });
 			in_room = true;
+			invited = by_invitation;
 		}
 
-		public static void showPlayerSelector(int minPlayers, int maxPlayers, long variant) { if (PlayGameServices.isSignedIn()) Open(); }
-		public static void showInvitationInbox() { if (PlayGameServices.isSignedIn()) Open(); }
-		public static void startQuickMatch(int minAutoMatchPlayers, int maxAutoMatchPlayers, long exclusiveBitmask, int variant) { if (PlayGameServices.isSignedIn()) Open(); }
+		public static void showPlayerSelector(int minPlayers, int maxPlayers, long variant) { if (PlayGameServices.isSignedIn()) Open(true); }
+		public static void showInvitationInbox() { if (PlayGameServices.isSignedIn()) Open(true); }
+		public static void startQuickMatch(int minAutoMatchPlayers, int maxAutoMatchPlayers, long exclusiveBitmask, int variant) { if (PlayGameServices.isSignedIn()) Open(false); }
+		/// <summary>Whether the room was made by an invitation (this player's, or one accepted from
+		/// the inbox); a quick match has no inviter.</summary>
+		public static bool hasInviter() { return invited; }
 		public static void leaveRoom() { room.Clear(); in_room = false; }
 		public static string getCurrentPlayerParticipantId() { return self_id; }
 		public static List<GPGMultiplayerParticipant> getParticipants(bool includeSelf)

@@ -17,6 +17,11 @@ public class OnlineTests : GameTest
 	static int Last(int id) { return GPGMultiplayer.outbox.FindLastIndex(m => m.data[0] == id); }
 	static int Count(int id) { return GPGMultiplayer.outbox.Count(m => m.data[0] == id); }
 
+	void Slider(int i, float value, float seconds)
+	{
+		Do("press machine_slider" + i, "set machine_slider" + i + ".UISlider.value " + value, "wait " + seconds, "release machine_slider" + i, "wait 0.5");
+	}
+
 	/// <summary>Hosts a match of the mode with the peers; each peer readies by echoing ours.</summary>
 	MainGameplay Host(int mode, params string[] peers)
 	{
@@ -105,6 +110,15 @@ public class OnlineTests : GameTest
 	}
 
 	[Fact]
+	public void Game_facebook_posts_a_score_saved_while_logged_out_once_the_session_has_its_permissions()
+	{
+		Launch();
+		Do("call facebook.GameFacebook.SaveScore 500", "click login_fb", "call facebook.GameFacebook.RequestPermissions", "frames 1");
+		Do("call facebook.GameFacebook.GetLeaderBoard");
+		Assert.Equal(new[] { 500.0 }, Get<GameFacebook>("facebook").userListScores);
+	}
+
+	[Fact]
 	public void Play_games_signs_in_first_then_shows_its_screens_submits_totals_and_shares()
 	{
 		Launch();
@@ -150,14 +164,15 @@ public class OnlineTests : GameTest
 	public void Lobby_guest_signs_in_first_leaves_on_back_and_starts_at_the_spawn_point_it_gets()
 	{
 		Launch();
-		Do("click multiplayer", "click join_random");
+		Do("click multiplayer", "click join_players");
 		Assert.False(GPGMultiplayer.in_room);
-		Do("click join_random", "peer alice", "wait 1", "click back_lobby", "wait 1");
+		Do("click join_players", "peer alice", "wait 1", "click back_lobby", "wait 1");
 		Assert.False(GPGMultiplayer.in_room);
 		Assert.Null(Session.Find("mp_players"));
 		Assert.Contains("panels: panel_multiplayer\n", Do("show"));
 
-		Do("click join_random", "peer alice", "click ready", "receive alice 0", "wait 2");
+		// first in the room's order, but the room has its inviter: only the host sends spawn points
+		Do("click join_players", "peer alice", "peer dan", "click ready", "receive alice 0", "receive dan 0", "wait 2");
 		Assert.Equal("MainMenu", Engine.scene_name);
 		Assert.Equal(0, Count(11));
 		GPGMultiplayer.Deliver("alice", new SpawnPointMessage { msg_id = 11, spawn = 2 }.Serialize());
@@ -165,12 +180,31 @@ public class OnlineTests : GameTest
 		MainGameplay main = Get<MainGameplay>("Main");
 		Assert.Equal("dumper(Clone)", main.vehicles.Single().name);
 		Assert.Equal(main.maplevel.multiplayer_spawnpoints[2].position, main.vehicles[0].transform.position);
-		Assert.Equal("excavator(Clone)", main.multiplayer_gpgs.players.Single().name);
+		Assert.Equal(new[] { "excavator(Clone)", "dumper(Clone)" }, main.multiplayer_gpgs.players.Select(p => p.name));
 
 		// the excavator's load hand-off fills this dumper
 		GPGMultiplayer.Deliver("alice", new AddPamantGPGS { msg_id = 56 }.Serialize());
 		Do("wait 1");
 		Assert.Equal("25%", main.val_load_progress.text);
+
+		// a bed tipped below 0 reaches a remote dumper at the angle sent
+		Slider(0, 1, 1);
+		float sent = (float)DumperHandlerGPGS.Deserialize(GPGMultiplayer.outbox[Last(55)].data).dipper_x;
+		Do("receive dan " + Last(55), "wait 1");
+		Assert.InRange(sent, 300, 350);
+		Assert.Equal(sent, main.multiplayer_gpgs.players[1].mp_dumper.dipper.localEulerAngles.x, 1);
+	}
+
+	[Fact]
+	public void Quick_match_starts_from_the_first_player_in_the_room_and_has_no_host()
+	{
+		SignedIn();
+		Do("click multiplayer", "click join_random", "peer ann", "click ready", "receive ann 0", "wait 3");
+		OutboxMessage spawn = GPGMultiplayer.outbox[Last(11)];
+		Assert.Equal("p_ann", spawn.to);
+		Assert.Equal(1, SpawnPointMessage.Deserialize(spawn.data).spawn);
+		MainGameplay main = Get<MainGameplay>("Main");
+		Assert.Equal(new[] { "dumper(Clone)", "dumper(Clone)" }, new[] { main.vehicles.Single().name, main.multiplayer_gpgs.players.Single().name });
 	}
 
 	[Fact]
@@ -198,26 +232,48 @@ public class OnlineTests : GameTest
 		TrailerHandlerGPGS trailer = TrailerHandlerGPGS.Deserialize(GPGMultiplayer.outbox[t].data);
 		Assert.True(Vector3.Distance(new Vector3((float)trailer.positionX, (float)trailer.positionY, (float)trailer.positionZ), bob.trailer.transform.position) < 0.1f);
 
-		// load, lamps, horn and chat
-		main.vehicles[0].flatbed_trailer.load_state = 1;
+		// lamps, horn and chat
 		Do("call multiplayer.Gameplay_GPGS.SendVehicleStats 1 -50 1 -50 -50", "set chat_input.UIInput.value hello", "call multiplayer.Gameplay_GPGS.SendChatMsg", "wait 0.3");
-		Do("receive bob " + Last(59), "receive bob " + Last(53), "receive bob " + Last(100), "wait 0.9");
-		Assert.True(bob.mp_flatbed.load_mp.activeSelf);
+		Do("receive bob " + Last(53), "receive bob " + Last(100), "wait 0.9");
 		Assert.True(bob.sound_horn.isPlaying);
 		Assert.Same(bob.low_beam[0].matOn, bob.low_beam[0].GetComponent<MeshRenderer>().material);
 		Assert.Equal(new[] { "ME: hello", "bob: hello" }, Get<UITextList>("chat").lines);
 	}
 
 	[Fact]
-	public void Excavator_load_goes_to_the_nearest_remote_dumper()
+	public void The_excavator_digs_in_the_arena_and_its_load_goes_to_the_nearest_remote_dumper()
 	{
 		MainGameplay main = Host(0, "bob", "carol");
 		Do("receive carol " + Last(52), "wait 0.5", "receive carol " + Last(52), "wait 1");
-		Vector3 carol = main.multiplayer_gpgs.players[1].transform.position;
-		Assert.Equal(main.vehicles[0].transform.position, carol);
-		Do(FormattableString.Invariant($"call multiplayer.Gameplay_GPGS.AddPamantToClosest {carol.x},{carol.y},{carol.z - 2}"));
-		Do("call multiplayer.Gameplay_GPGS.AddPamantToClosest 0,0,2");
-		Assert.Equal(new[] { "p_carol", "p_bob" }, GPGMultiplayer.outbox.Where(m => m.data[0] == 56).Select(m => m.to));
+		Assert.Equal(main.vehicles[0].transform.position, main.multiplayer_gpgs.players[1].transform.position);
+		Slider(3, 0, 1);
+		Do("contact excavator terrain");
+		Slider(3, 1, 1.5f);
+		Slider(3, 0, 3.5f);
+		Assert.Single(Get<Deformer>("deformer_sphere").holes);
+		Assert.Equal(new[] { "p_carol" }, GPGMultiplayer.outbox.Where(m => m.data[0] == 56).Select(m => m.to));
+	}
+
+	[Theory]
+	[InlineData(1)]
+	[InlineData(2)]
+	[InlineData(3)]
+	public void In_a_match_destination_0_puts_the_load_on_and_the_delivery_takes_it_off_for_1000_xp(int mode)
+	{
+		MainGameplay main = Host(mode, "bob");
+		VehicleMultiplayer bob = main.multiplayer_gpgs.players.Single();
+		Func<bool> shown = () => new[] { bob.mp_cathaul?.rocks_mp, bob.mp_logtruck?.logs_mp, bob.mp_flatbed?.load_mp }[mode - 1].activeSelf;
+		string truck = main.vehicles[0].name.Replace("(Clone)", "");
+		int packet = 56 + mode;
+		Do("contact " + truck + " dest0", "wait 0.3");
+		Do("receive bob " + Last(packet), "wait 0.1");
+		Assert.True(shown());
+		Assert.InRange(main.curr_destination, 1, 4);
+		Do("contact " + truck + " dest" + main.curr_destination, "wait 0.3");
+		Do("receive bob " + Last(packet), "wait 0.1");
+		Assert.False(shown());
+		Assert.Equal(0, main.curr_destination);
+		Assert.Equal(1000, Level.GetTotalXP());
 	}
 
 	[Fact]
