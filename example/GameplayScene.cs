@@ -78,9 +78,13 @@ public static class GameplayScene
 		main.minimap = Add<Minimap>(Obj("minimap"), m =>
 		{
 			m.main = main;
+			// icons at their small sizes; the zoom points ride the player's icon, 300 and 600 above it
 			m.gps_player = Obj("gps_player", m.gameObject).transform;
-			m.cam_zoom_point_0 = Obj("cam_zoom_point_0", m.gps_player.gameObject, 0, 300).transform;
-			m.cam_zoom_point_1 = Obj("cam_zoom_point_1", m.gps_player.gameObject, 0, 600).transform;
+			m.gps_player.localScale = new Vector3(5, 5, 5);
+			m.finish_point_icon = Obj("finish_point_icon", m.gameObject);
+			m.finish_point_icon.transform.localScale = new Vector3(10, 10, 10);
+			m.cam_zoom_point_0 = Obj("cam_zoom_point_0", m.gps_player.gameObject, 0, 60).transform;
+			m.cam_zoom_point_1 = Obj("cam_zoom_point_1", m.gps_player.gameObject, 0, 120).transform;
 			m.minimap_camera = Add<CamFixed>(Obj("minimap_camera", m.gameObject), c => c.target = m.cam_zoom_point_0);
 		});
 		main.multiplayer_gpgs = Add<Gameplay_GPGS>(Obj("multiplayer"), g =>
@@ -372,9 +376,21 @@ public static class GameplayScene
 				l.baza_angle_max = 170; l.baza_angle_min = -170;
 				l.brat_2_angle_max = 60; l.brat_2_angle_min = -30;
 				l.claw_angle_max = 70; l.claw_angle_min = -10;
-				l.brat_extensibil = Obj("brat_extensibil", g, 0, 292).transform;
-				l.claw1 = Obj("claw1", g).transform;
+				// the arm behind the cab: the base turns, brat_2 lifts the boom that points back over
+				// the trailer, the boom's telescope runs in the model's centimetres and the grapple
+				// hangs from its end, the log held 1.5 below it
+				l.brat_baza = Obj("brat_baza", g, 0, 3, -5).transform;
+				l.brat_2 = Obj("brat_2", l.brat_baza.gameObject, 0, 1).transform;
+				Transform boom = Obj("boom", l.brat_2.gameObject).transform;
+				boom.localEulerAngles = new Vector3(-90, 0, 0);
+				boom.localScale = new Vector3(0.01f, 0.01f, 0.01f);
+				l.brat_extensibil = Obj("brat_extensibil", boom.gameObject, 0, 292).transform;
+				l.brat_extensibil.localScale = new Vector3(100, 100, 100);
+				l.clamp_hook = Obj("clamp_hook", l.brat_extensibil.gameObject).transform;
+				l.claw1 = Obj("claw1", l.clamp_hook.gameObject, 0, 0, 1).transform;
 				l.claw1.localEulerAngles = new Vector3(-65, 0, 0);
+				l.claw2 = Obj("claw2", l.clamp_hook.gameObject, 0, 0, 1).transform;
+				l.log_pos_in_claws = Obj("log_pos_in_claws", l.clamp_hook.gameObject, 0, 0, 1.5f).transform;
 				l.inside_trailer_trigger = Box(Obj("trailer_bed", g, 0, 2, -10), 3, 2, 8, 0, true);
 				l.layermask = 1 << layer_logs;
 			});
@@ -390,14 +406,38 @@ public static class GameplayScene
 			});
 		}));
 		Resources.Register("Vehicles/crane", () => Vehicle("crane", (g, v) =>
-			Add<Macara>(g, c => { c.vehicle = v; c.brat_angle_max = 70; c.brat_angle_min = -5; c.brat_extensibil = Obj("brat_extensibil", g, 0, 2, 3.666f).transform; })));
+			Add<Macara>(g, c =>
+			{
+				c.vehicle = v;
+				c.brat_angle_max = 70; c.brat_angle_min = -5;
+				// the boom on its turning base lifts and runs out forward; the chain hangs from its
+				// end and stretches down, the hook at its foot and the load under the hook
+				c.baza = Obj("baza", g, 0, 3, -2).transform;
+				c.brat_rotibil = Obj("brat_rotibil", c.baza.gameObject, 0, 1).transform;
+				c.brat_extensibil = Obj("brat_extensibil", c.brat_rotibil.gameObject, 0, 0, 3.666f).transform;
+				c.lant_extensibil = Obj("lant_extensibil", c.brat_extensibil.gameObject).transform;
+				c.hook_pos = Obj("hook_pos", c.lant_extensibil.gameObject, 0, -1).transform;
+				c.hook = Obj("hook", g).transform;
+				c.container_pos = Obj("container_pos", c.hook.gameObject, 0, -0.5f).transform;
+			})));
 		Resources.Register("Vehicles/forklift", () => Vehicle("forklift", (g, v) =>
 			Add<Forklift>(g, f => { f.vehicle = v; f.brat_angle_max = 10; f.brat_angle_min = -10; f.furca_in_pos = 0; f.furca_out_pos = 3; })));
 		Resources.Register("Vehicles/garbage", () => Vehicle("garbage", (g, v) =>
 			Add<GarbageTruck>(g, t => { t.vehicle = v; t.baza_angle_max = 150; t.baza_angle_min = -5; t.brat_2_angle_max = 60; t.brat_2_angle_min = -60; })));
 		Resources.Register("Vehicles/cement", () => Vehicle("cement", (g, v) => Add<CementTruck>(g, c => c.vehicle = v)));
 		Resources.Register("Vehicles/tow", () => Vehicle("tow", (g, v) =>
-			Add<TowTruck>(g, t => { t.vehicle = v; t.baza_angle_max = 60; t.baza_angle_min = -60; t.hook = Obj("hook", g, 0, 2, -6).transform; })));
+			Add<TowTruck>(g, t =>
+			{
+				t.vehicle = v;
+				t.baza_angle_max = 60; t.baza_angle_min = -60;
+				// the lift at the back: its arm reaches 2.5 behind the pivot, the chain hangs from
+				// the arm's end and the hook 1 below
+				t.base_pivot = Obj("base_pivot", g, 0, 1.5f, -4).transform;
+				t.base_pivot.localEulerAngles = new Vector3(0, -90, 0);
+				t.extending_chain = Obj("extending_chain", t.base_pivot.gameObject, -2.5f).transform;
+				t.hook_pos = Obj("hook_pos", t.extending_chain.gameObject, 0, -1).transform;
+				t.hook = Obj("hook", g).transform;
+			})));
 		Resources.Register("Vehicles/snow", () => Vehicle("snow", (g, v) => Add<SnowTruck>(g, s => s.vehicle = v)));
 
 		Resources.Register("VehiclesMultiplayer/excavator", () => Remote("excavator", (g, vm) => vm.mp_excavator = Add<MP_Excavator>(g)));

@@ -2,8 +2,9 @@
  * The host's player: starts the game at its Intro scene, as a fresh launch, and carries out typed
  * commands, one a line: the player's taps, keys, tilt and touches, trigger contacts, frames of the
  * engine, and what the outside services would do (a peer joining the room, a packet arriving, a
- * saved game picked). `show` prints the scene, the shown panels, the buttons and level tiles that
- * can be tapped and every visible label's text.
+ * saved game picked). `show` prints the scene, the language, the ads shown, the shown panels, the
+ * buttons and level tiles that can be tapped, in a match the remote players and the chat, the
+ * Facebook score list, the shown progress bars and every visible label's text.
  */
 using System;
 using System.Collections.Generic;
@@ -29,7 +30,6 @@ public class Session
 		foreach (Type t in typeof(MainGameplay).Assembly.GetTypes())
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
 				if (!f.IsInitOnly && !f.IsLiteral && !t.ContainsGenericParameters) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-		Localization.language = "English";
 		UICamera.selectedObject = null;
 		AudioListener.volume = 1;
 		AudioListener.pause = false;
@@ -160,6 +160,8 @@ public class Session
 	{
 		StringBuilder s = new StringBuilder();
 		s.AppendLine("scene: " + Engine.scene_name);
+		s.AppendLine("language: " + Localization.language);
+		s.AppendLine("ads: banner " + (AdMobAndroid.banner_shown ? "shown" : "hidden") + ", interstitials shown " + Heyzap.HZInterstitialAd.shown + ", rewarded videos shown " + Heyzap.HZIncentivizedAd.shown);
 		s.AppendLine("panels: " + string.Join(" ", Shown<CustomPanel>().Where(p => p.is_active).Select(p => p.name)
 			.Concat(Shown<FlyPanel>().Where(p => p.active).Select(p => p.name))));
 		List<string> buttons = Shown<MainMenu_Buttons>().Select(b => b.name).ToList();
@@ -176,6 +178,14 @@ public class Session
 				", rocks " + main.transported_rocks + ", logs " + main.loaded_logs + ", pallets " + main.loaded_pallets + ", garbage " + main.collected_garbages +
 				", cement " + main.cements_transported + ", cars " + main.cars_transported + ", snow " + main.snow_cleaned + (main.win_or_fail ? ", ended" : ""));
 		}
+		if (main != null && Level.multiplayer == 1)
+		{
+			s.AppendLine("players: " + string.Join(", ", main.multiplayer_gpgs.players.Select(p => p.username + " " + p.name + " at " + p.transform.position)));
+			s.AppendLine("chat: " + string.Join(" | ", main.multiplayer_gpgs.textList.lines));
+		}
+		GameFacebook fb = Shown<GameFacebook>().FirstOrDefault();
+		if (fb != null && fb.userListNames.Count > 0) s.AppendLine("facebook scores: " + string.Join(", ", fb.userListNames.Select((n, i) => n + " " + fb.userListScores[i])));
+		foreach (UIProgressBar b in Shown<UIProgressBar>().Where(b => !(b is UISlider))) s.AppendLine(b.name + ": " + b.value.ToString("0.00", CultureInfo.InvariantCulture));
 		foreach (UILabel l in Shown<UILabel>().Where(l => !string.IsNullOrEmpty(l.text))) s.AppendLine(l.name + ": " + l.text);
 		return s.ToString();
 	}

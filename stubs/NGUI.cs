@@ -1,8 +1,8 @@
 /*
  * Stand-in for the UI library (NGUI) and its HUD text add-on: widgets keep their text, colour and
  * alpha, sliders and bars their value, a tween fades its widget's alpha over time, a text list and
- * an input field keep their lines and value. Nothing is drawn: the host reads these values. Not the
- * library.
+ * an input field keep their lines and value, and the language is kept in the player's settings.
+ * Nothing is drawn: the host reads these values. Not the library.
  */
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
@@ -62,9 +62,15 @@ public static class UICamera
 	public static GameObject selectedObject;
 }
 
+/// <summary>The language of the texts, kept in the player's settings so that it outlives the
+/// launch.</summary>
 public static class Localization
 {
-	public static string language = "English";
+	public static string language
+	{
+		get { return PlayerPrefs.GetString("Language", "English"); }
+		set { PlayerPrefs.SetString("Language", value); }
+	}
 }
 
 public class UITextList : MonoBehaviour

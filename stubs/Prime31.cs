@@ -6,7 +6,8 @@
  * outbox that the host can read and hand back as a message received from a peer it named, and the
  * billing stand-in takes no payment: every purchase answers unpaid. Facebook's answers reach the
  * game on the next frame, as the plug-in's messages do, never inside the call that asked for them.
- * Not the plug-ins.
+ * What the services' screens would show or receive (dialogs, achievements, scores) is logged, one
+ * line each. Not the plug-ins.
  */
 using System;
 using System.Collections;
@@ -113,6 +114,7 @@ namespace Prime31
 		{
 			if (!session) return;
 			shares.Add(parameters);
+			Debug.Log("Facebook share dialog: " + parameters.GetValueOrDefault("title"));
 			FacebookManager.ShareSucceeded("post" + shares.Count);
 		}
 
@@ -120,6 +122,7 @@ namespace Prime31
 		{
 			if (!session) return;
 			invites_sent++;
+			Debug.Log("Facebook invite dialog: " + appLinkUrl);
 			FacebookManager.ShareSucceeded("invite" + invites_sent);
 		}
 	}
@@ -148,6 +151,7 @@ namespace Prime31
 			if (verb == HTTPVerb.POST && mine)
 			{
 				scores[LocalPlayer.id] = int.Parse(parameters["score"].ToString());
+				Debug.Log("Facebook score posted: " + parameters["score"]);
 				completion(null, true);
 				return;
 			}
@@ -211,18 +215,31 @@ namespace Prime31
 		public static bool isSignedIn() { return signed_in; }
 		public static void authenticate() { signed_in = true; }
 		public static void setWelcomeBackToastSettings(GPGToastPlacement placement, int offset) { }
-		public static void showAchievements() { if (signed_in) screen_shown = "achievements"; }
-		public static void showLeaderboards() { if (signed_in) screen_shown = "leaderboards"; }
+		public static void showAchievements() { if (signed_in) Show("achievements", string.Join(", ", achievements)); }
+		public static void showLeaderboards() { if (signed_in) Show("leaderboards", string.Join(", ", leaderboards.Select(l => l.Key + " " + l.Value))); }
+		static void Show(string screen, string content)
+		{
+			screen_shown = screen;
+			Debug.Log("Play Games " + screen + ": " + content);
+		}
 		public static void unlockAchievement(string achievementId, bool showsCompletionNotification)
 		{
-			if (!achievements.Contains(achievementId)) achievements.Add(achievementId);
+			if (achievements.Contains(achievementId)) return;
+			achievements.Add(achievementId);
+			Debug.Log("Play Games achievement unlocked: " + achievementId);
 		}
 		public static void submitScore(string leaderboardId, long score, string scoreTag = "")
 		{
 			if (!signed_in) return;
 			leaderboards[leaderboardId] = leaderboards.TryGetValue(leaderboardId, out long best) ? Math.Max(best, score) : score;
+			Debug.Log("Play Games score " + score + " submitted to " + leaderboardId);
 		}
-		public static void showShareDialog(string prefillText, string urlToShare) { if (signed_in) shares.Add(prefillText + " " + urlToShare); }
+		public static void showShareDialog(string prefillText, string urlToShare)
+		{
+			if (!signed_in) return;
+			shares.Add(prefillText + " " + urlToShare);
+			Debug.Log("Play Games share dialog: " + prefillText + " " + urlToShare);
+		}
 
 		public static void saveSnapshot(string snapshotName, bool createIfMissing, byte[] data, string description, GPGSnapshotConflictPolicy policy)
 		{

@@ -133,10 +133,11 @@ public class GameplayTests : GameTest
 		Slider(1, 1, 1);
 		Assert.True(Mathf.DeltaAngle(loader.bucket.localEulerAngles.x, 0) < -5);
 		string bed = Bed(main.vehicles[0], "bed");
-		Do("set rock1.Transform.position " + bed, "set rock2.Transform.position " + bed, "wait 2.5");
+		// rocks in the bed ride with the hauler
+		Do("set rock1.Transform.position " + bed, "set rock2.Transform.position " + bed, "call Main.MainGameplay.ChangeVehicle", "press gas", "set gas.UISlider.value 0", "wait 2.5");
 		Assert.Equal(2, main.transported_rocks);
 		Assert.False(main.win_or_fail);
-		Do("set rock3.Transform.position " + bed, "wait 1");
+		Do("set rock3.Transform.position " + Bed(main.vehicles[0], "bed"), "wait 1");
 		Assert.True(main.win_or_fail);
 	}
 
@@ -150,13 +151,17 @@ public class GameplayTests : GameTest
 		Slider(3, 1, 1.5f);
 		Assert.Equal(crane.log_pos_in_claws, Session.Find("log1").transform.parent);
 		Assert.True(Session.Find("log1").GetComponent<Rigidbody>().isKinematic);
+		// the boom runs out over the middle of the trailer, where the open claws lay the log
+		Slider(2, 0.75f, 0.5f);
 		Slider(3, 0, 1.5f);
 		Assert.Null(Session.Find("log1").transform.parent);
+		Do("wait 3");
+		Assert.Equal(1, main.loaded_logs);
 		Do("separate logtruck log1", "contact logtruck log2");
 		Slider(3, 1, 1.5f);
 		Assert.Equal(crane.log_pos_in_claws, Session.Find("log2").transform.parent);
 		string bed = Bed(main.vehicles[0], "trailer_bed");
-		for (int i = 1; i <= 5; i++) Do("set log" + i + ".Transform.position " + bed);
+		for (int i = 3; i <= 5; i++) Do("set log" + i + ".Transform.position " + bed);
 		Do("wait 3.5");
 		Assert.Equal(5, main.loaded_logs);
 		Assert.True(main.win_or_fail);
@@ -168,20 +173,21 @@ public class GameplayTests : GameTest
 		Launch();
 		MainGameplay main = Play(3);
 		FlatBedTrailer flatbed = main.vehicles[0].flatbed_trailer;
+		Do("contact flatbed dest0", "contact flatbed dest1");
+		Assert.True(main.Panels_Messages[4].active);
+		Assert.False(main.win_or_fail);
 		Do("call Main.MainGameplay.ChangeVehicle", "contact crane pallet1", "wait 0.5");
 		Macara crane = main.vehicles[1].GetComponent<Macara>();
 		Assert.Equal(crane.container_pos.position, Session.Find("pallet1").transform.position);
-		Do("call crane.Macara.Unhook", "set crane.Transform.position 30,0,0", "wait 0.5");
-		Assert.NotEqual(crane.container_pos.position, Session.Find("pallet1").transform.position);
-		Do("call trailer.FlatBedTrailer.OpenClose", "wait 3");
+		// from behind the flatbed the crane runs its boom out over the bed and lets the pallet go
+		Do("set crane.Transform.position 0,0,-18");
+		Slider(2, 1, 1);
+		Do("call crane.Macara.Unhook", "call trailer.FlatBedTrailer.OpenClose", "wait 3");
 		Assert.True(Mathf.Abs(Mathf.DeltaAngle(flatbed.wall_back.localEulerAngles.z, -179)) < 30);
-		Do("call Main.MainGameplay.ChangeVehicle", "contact flatbed dest0");
-		Assert.True(main.Panels_Messages[4].active);
-		Do("contact crane dest1", "wait 3.5");
+		Do("contact crane dest1");
 		Assert.False(main.win_or_fail);
-		Do("contact flatbed dest1");
-		Assert.False(main.win_or_fail);
-		Do("set pallet1.Transform.position " + Bed(flatbed, "flatbed_bed"), "wait 3.5", "contact flatbed dest1");
+		// the pallet rides the flatbed to the last point
+		Do("call Main.MainGameplay.ChangeVehicle", "press gas", "set gas.UISlider.value 0", "wait 3.5", "contact flatbed dest1");
 		Assert.Equal(1, main.loaded_pallets);
 		Assert.True(main.win_or_fail);
 
@@ -241,6 +247,7 @@ public class GameplayTests : GameTest
 		Assert.True(tow.Siren_L.activeSelf != tow.Siren_R.activeSelf);
 		Do("press gas", "set gas.UISlider.value 0", "wait 2", "release gas");
 		Assert.Equal(tow.hook.position, Session.Find("car1").transform.position);
+		Assert.True(tow.transform.InverseTransformPoint(tow.hook.position).z < -5);
 		Do("contact tow checkpoint1", "frames 2");
 		Assert.Null(tow.GetComponent<CharacterJoint>());
 		Assert.Equal(1, main.cars_transported);
@@ -339,12 +346,11 @@ public class GameplayTests : GameTest
 		Minimap minimap = Get<Minimap>("minimap");
 		Do("frames 1");
 		Assert.True(minimap.pointing_arrow.gameObject.activeSelf);
-		Do("call minimap.Minimap.ChangeZoom", "wait 0.1");
-		Assert.Equal(minimap.cam_zoom_point_1.position, minimap.minimap_camera.transform.position);
-		Do("call Main.MainGameplay.Pause");
+		Do("call minimap.Minimap.ChangeZoom", "call Main.MainGameplay.Pause");
 		Assert.Equal(new Vector3(20, 20, 20), minimap.finish_point_icon.transform.localScale);
 		Assert.True(minimap.top_isometric_camera.enabled);
 		Do("call Main.MainGameplay.Pause", "set snow.Transform.position 0,0,50", "frames 2");
+		Assert.Equal(new Vector3(0, 600, 50), minimap.minimap_camera.transform.position);
 		Assert.False(minimap.pointing_arrow.gameObject.activeSelf);
 		Do("contact snow dest0", "contact snow dest1");
 		Assert.False(minimap.finish_point_icon.activeSelf);

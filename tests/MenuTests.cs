@@ -1,5 +1,4 @@
 using System.Linq;
-using Heyzap;
 using Prime31;
 using UnityEngine;
 using Xunit;
@@ -31,7 +30,7 @@ public class MenuTests : GameTest
 		Assert.Equal(1, Level.GetFirstTime());
 		Assert.Equal(1, Level.GetLevelInfo(0, 0));
 		Assert.Equal(2, Level.GetLevelInfo(2, 0));
-		Assert.True(AdMobAndroid.banner_shown);
+		Assert.Contains("ads: banner shown,", shown);
 		Assert.True(FacebookAndroid.isSessionValid());
 		Assert.Equal(new[] { "YOUR_ACHIEVEMENT_ID_MODE2" }, PlayGameServices.achievements);
 		Assert.Contains("panels: panel_main\n", shown);
@@ -171,11 +170,11 @@ public class MenuTests : GameTest
 		Application.systemLanguage = SystemLanguage.German;
 		Launch();
 		Do("click settings", "wait 1", "click lang_spa");
-		Assert.Equal("Spanish", Localization.language);
 		Assert.Equal("Spanish", PlayerPrefs.GetString("lang"));
 		Level.SetSpeed(1);
 		Relaunch();
 		Assert.Equal(1, Level.GetSpeed());
+		Assert.Contains("language: Spanish\n", Do("show"));
 	}
 
 	[Fact]
@@ -190,7 +189,7 @@ public class MenuTests : GameTest
 		Assert.True(Shown("giftbox"));
 		Do("click giftbox", "wait 1", "click watch_rewarded", "wait 1");
 		Assert.Equal(25, Level.GetGold());
-		Assert.Equal(1, HZIncentivizedAd.shown);
+		Assert.Contains(", rewarded videos shown 1\n", Do("show"));
 		Assert.False(Shown("giftbox"));
 		Relaunch();
 		Assert.False(Shown("giftbox"));
@@ -206,7 +205,7 @@ public class MenuTests : GameTest
 		Do("click getmoney", "wait 1", "click getcoins2", "click remove_ads");
 		Assert.Equal(0, Level.GetGold());
 		Assert.Equal(0, Level.GetRemoveAds());
-		Assert.True(AdMobAndroid.banner_shown);
+		Assert.Contains("ads: banner shown,", Do("show"));
 	}
 
 	[Fact]
@@ -230,7 +229,7 @@ public class MenuTests : GameTest
 		Assert.False(AdMobAndroid.banner_shown);
 		Do("call Main.MainGameplay.BackToMenu", "wait 2");
 		Assert.Equal("MainMenu", Engine.scene_name);
-		Assert.Equal(1, HZInterstitialAd.shown);
+		Assert.Contains("ads: banner shown, interstitials shown 1,", Do("show"));
 		Assert.Equal(0, Level.showads);
 	}
 }

@@ -99,8 +99,7 @@ public class OnlineTests : GameTest
 		Do("call facebook.GameFacebook.GetMyScore", "call facebook.GameFacebook.GetLeaderBoard", "frames 1");
 		Assert.Equal(500, fb.bestScore);
 		Assert.Equal(LocalPlayer.id, fb.currentId);
-		Assert.Equal(new[] { "Ann (me)" }, fb.userListNames);
-		Assert.Equal(new[] { 500.0 }, fb.userListScores);
+		Assert.Contains("facebook scores: Ann (me) 500\n", Do("show"));
 		Assert.NotNull(fb.userListAvatars.Single());
 	}
 
@@ -178,7 +177,7 @@ public class OnlineTests : GameTest
 	{
 		MainGameplay main = Host(3, "bob");
 		VehicleMultiplayer bob = main.multiplayer_gpgs.players.Single();
-		Assert.Equal("flatbed(Clone)", bob.name);
+		Assert.Contains("players: bob flatbed(Clone) at (0.0, 0.0, 0.0)\n", Do("show"));
 		Assert.Equal(new[] { "bob" }, bob.hud_text.entries);
 		int sent = Count(52);
 		Do("press gas", "set gas.UISlider.value 0", "wait 2");
@@ -205,7 +204,7 @@ public class OnlineTests : GameTest
 		Assert.True(bob.mp_flatbed.load_mp.activeSelf);
 		Assert.True(bob.sound_horn.isPlaying);
 		Assert.Same(bob.low_beam[0].matOn, bob.low_beam[0].GetComponent<MeshRenderer>().material);
-		Assert.Equal(new[] { "ME: hello", "bob: hello" }, Get<UITextList>("chat").lines);
+		Assert.Contains("chat: ME: hello | bob: hello\n", Do("show"));
 	}
 
 	[Fact]

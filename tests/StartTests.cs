@@ -11,6 +11,6 @@ public class StartTests : GameTest
 		Launch();
 		Assert.Equal(1, Level.GetDeviceRange());
 		Assert.Equal(0, Level.GetSpeed());
-		Assert.Equal("Italian", Localization.language);
+		Assert.Contains("language: Italian\n", Do("show"));
 	}
 }

@@ -2,7 +2,8 @@
  * Stand-in for the game engine's physics (UnityEngine): colliders with world bounds, rigidbodies
  * that hold a pose and a velocity, joints that carry their connected body along, and ray and
  * sphere queries over the colliders' bounds. There is no simulated gravity or collision; trigger
- * contacts are handed in by the host (Physics.Contact). Not the engine.
+ * contacts are handed in by the host (Physics.Contact), and a body lying in a moving body's trigger
+ * box rides with it. Not the engine.
  */
 using System.Collections.Generic;
 using System.Linq;
@@ -167,13 +168,29 @@ namespace UnityEngine
 			if (body != null && body.gameObject != g) body.gameObject.SendMessage(message, other);
 		}
 
-		/// <summary>Moves each joint's connected body to the joint's anchor.</summary>
+		static Dictionary<BoxCollider, (Bounds bounds, Vector3 position, Quaternion rotation)> last_loads = new Dictionary<BoxCollider, (Bounds, Vector3, Quaternion)>();
+
+		/// <summary>Moves each joint's connected body to the joint's anchor; a body that lay in a
+		/// trigger box of another body at the last step rides with that box, as contacts carry it.</summary>
 		internal static void Step()
 		{
-			foreach (Joint j in Engine.AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Joint>()).ToArray())
+			GameObject[] live = Engine.AllObjects().Where(g => g.activeInHierarchy).ToArray();
+			foreach (Joint j in live.SelectMany(g => g.GetComponents<Joint>()))
 			{
 				if (j.connectedBody != null) j.connectedBody.position = j.transform.TransformPoint(j.anchor);
 			}
+			BoxCollider[] loads = live.SelectMany(g => g.GetComponents<BoxCollider>()).Where(b => b.enabled && b.isTrigger && b.attachedRigidbody != null).ToArray();
+			foreach (BoxCollider box in loads.Where(b => last_loads.ContainsKey(b)))
+			{
+				var last = last_loads[box];
+				Quaternion turn = box.transform.rotation * Quaternion.Inverse(last.rotation);
+				foreach (Rigidbody body in live.SelectMany(g => g.GetComponents<Rigidbody>()).Where(r => r.transform.root != box.transform.root && last.bounds.Contains(r.position)))
+				{
+					body.position = box.transform.position + turn * (body.position - last.position);
+					body.rotation = turn * body.rotation;
+				}
+			}
+			last_loads = loads.ToDictionary(b => b, b => (b.bounds, b.transform.position, b.transform.rotation));
 		}
 	}
 }
