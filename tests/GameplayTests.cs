@@ -4,12 +4,6 @@ using Xunit;
 
 public class GameplayTests : GameTest
 {
-	/// <summary>Holds machine slider i at value for seconds, then lets it spring back.</summary>
-	void Slider(int i, float value, float seconds)
-	{
-		Do("press machine_slider" + i, "set machine_slider" + i + ".UISlider.value " + value, "wait " + seconds, "release machine_slider" + i, "wait 0.5");
-	}
-
 	static string Bed(Component c, string bed) { return string.Join(",", new[] { c.transform.Find(bed).position }.Select(p => p.x + "," + p.y + "," + p.z)); }
 
 	static bool Shown(string name) { return Session.Find(name).activeInHierarchy; }

@@ -17,11 +17,6 @@ public class OnlineTests : GameTest
 	static int Last(int id) { return GPGMultiplayer.outbox.FindLastIndex(m => m.data[0] == id); }
 	static int Count(int id) { return GPGMultiplayer.outbox.Count(m => m.data[0] == id); }
 
-	void Slider(int i, float value, float seconds)
-	{
-		Do("press machine_slider" + i, "set machine_slider" + i + ".UISlider.value " + value, "wait " + seconds, "release machine_slider" + i, "wait 0.5");
-	}
-
 	/// <summary>Hosts a match of the mode with the peers; each peer readies by echoing ours.</summary>
 	MainGameplay Host(int mode, params string[] peers)
 	{

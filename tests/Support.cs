@@ -66,6 +66,12 @@ public abstract class GameTest : IDisposable
 		return Session.Find("Main").GetComponent<MainGameplay>();
 	}
 
+	/// <summary>Holds machine slider i at value for seconds, then lets it spring back.</summary>
+	protected void Slider(int i, float value, float seconds)
+	{
+		Do("press machine_slider" + i, "set machine_slider" + i + ".UISlider.value " + value, "wait " + seconds, "release machine_slider" + i, "wait 0.5");
+	}
+
 	protected static T Get<T>(string name) { return Session.Find(name).GetComponent<T>(); }
 
 	public void Dispose()
