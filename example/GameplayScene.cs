@@ -367,6 +367,7 @@ public static class GameplayScene
 				c.vehicle = v;
 				c.max_angle = 45;
 				c.trigger_incarcatura = Box(Obj("bed", g, 0, 2, -2), 4, 3, 6, 0, true);
+				c.rocks_spawn_mp = Obj("rocks_spawn_mp", c.trigger_incarcatura.gameObject, -1).transform;
 			});
 		}));
 		Resources.Register("Vehicles/bulldozer", () => Vehicle("bulldozer", (g, v) =>
@@ -395,6 +396,7 @@ public static class GameplayScene
 				l.claw2 = Obj("claw2", l.clamp_hook.gameObject, 0, 0, 1).transform;
 				l.log_pos_in_claws = Obj("log_pos_in_claws", l.clamp_hook.gameObject, 0, 0, 1.5f).transform;
 				l.inside_trailer_trigger = Box(Obj("trailer_bed", g, 0, 2, -10), 3, 2, 8, 0, true);
+				l.logs_spawn_mp = Obj("logs_spawn_mp", l.inside_trailer_trigger.gameObject, -1).transform;
 				l.layermask = 1 << layer_logs;
 			});
 			Trailer(g, v);
@@ -406,6 +408,7 @@ public static class GameplayScene
 			{
 				f.vehicle = v;
 				f.inside_trigger_col = Box(Obj("flatbed_bed", trailer, 0, 1.5f), 3, 3, 8, 0, true);
+				f.load_spawn_mp = Obj("load_spawn_mp", f.inside_trigger_col.gameObject, -1).transform;
 			});
 		}));
 		Resources.Register("Vehicles/crane", () => Vehicle("crane", (g, v) =>
@@ -459,14 +462,14 @@ public static class GameplayScene
 			return t.gameObject;
 		});
 		Resources.Register("rocks_mp", () => Load("rocks_mp", "rock"));
-		Resources.Register("logs_mp", () => Load("logs_mp", "log"));
+		Resources.Register("logs_mp", () => Load("logs_mp", "log", layer_logs));
 		Resources.Register("load_mp", () => Load("load_mp", "pallet"));
 	}
 
-	static GameObject Load(string name, string tag)
+	static GameObject Load(string name, string tag, int layer = 0)
 	{
 		GameObject g = Obj(name);
-		for (int i = 0; i < 3; i++) Thing(tag + "_mp" + i, g, tag, i, 0);
+		for (int i = 0; i < 3; i++) Thing(tag + "_mp" + i, g, tag, i, 0).layer = layer;
 		return g;
 	}
 }

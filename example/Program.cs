@@ -14,7 +14,7 @@ public static class Program
 		for (int i = 0; i + 1 < args.Length; i += 2)
 		{
 			if (args[i] == "--memory") SystemInfo.systemMemorySize = int.Parse(args[i + 1]);
-			else if (args[i] == "--language") Application.systemLanguage = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), args[i + 1], true);
+			else if (args[i] == "--language") Application.systemLanguage = Enum.TryParse(args[i + 1], true, out SystemLanguage language) ? language : SystemLanguage.Unknown;
 			else if (args[i] == "--prefs") prefs = args[i + 1];
 		}
 		Session session = new Session(prefs);

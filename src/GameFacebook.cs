@@ -61,19 +61,19 @@ public class GameFacebook : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Replays SaveScore with the stored tempScore when a score post is pending, and resetting to
-	/// none afterwards keeps the post from being replayed twice.
+	/// Replays SaveScore with the stored tempScore when a score post is pending. The step is reset
+	/// before the replay, so a replay that still lacks permissions can set it again.
 	/// </summary>
 	private void OnNextAction() {
-		if(nextAction == NEXT_ACTION_POST_SCORE)
+		string action = nextAction;
+		nextAction = NEXT_ACTION_NONE;
+		if(action == NEXT_ACTION_POST_SCORE)
 		{
 			SaveScore(tempScore);
 		}
-		else if(nextAction == NEXT_ACTION_POST_REQUEST_PERMISSION)
+		else if(action == NEXT_ACTION_POST_REQUEST_PERMISSION)
 		{
 		}
-		
-		nextAction = NEXT_ACTION_NONE;
 	}
 
 	public bool CheckPermissions(bool requestIfNeeded = true) {

@@ -98,7 +98,8 @@ namespace Prime31
 		public static void init(bool printDebugOutput = true) { }
 		public static bool isSessionValid() { return session; }
 		public static List<object> getSessionPermissions() { return new List<object>(permissions); }
-		public static void login() { loginWithReadPermissions(new string[0]); }
+		/// <summary>A plain login grants the account's default read permissions.</summary>
+		public static void login() { loginWithReadPermissions(new string[] { "public_profile", "email" }); }
 		public static void loginWithReadPermissions(string[] asked) { Grant(asked); }
 		public static void loginWithPublishPermissions(string[] asked) { Grant(asked); }
 

@@ -107,7 +107,8 @@ public class OnlineTests : GameTest
 	public void Game_facebook_posts_a_score_saved_while_logged_out_once_the_session_has_its_permissions()
 	{
 		Launch();
-		Do("call facebook.GameFacebook.SaveScore 500", "click login_fb", "call facebook.GameFacebook.RequestPermissions", "frames 1");
+		// the plain login, then the publish permission request, replay the post
+		Do("call facebook.GameFacebook.SaveScore 500", "frames 3");
 		Do("call facebook.GameFacebook.GetLeaderBoard");
 		Assert.Equal(new[] { 500.0 }, Get<GameFacebook>("facebook").userListScores);
 	}
@@ -263,6 +264,10 @@ public class OnlineTests : GameTest
 		Do("receive bob " + Last(packet), "wait 0.1");
 		Assert.True(shown());
 		Assert.InRange(main.curr_destination, 1, 4);
+		// the load lies in the bed, is counted and rides with the truck
+		Do("press gas", "set gas.UISlider.value 0", "wait 2", "release gas", "wait 3");
+		Assert.True(main.vehicles[0].transform.position.z > 10);
+		Assert.Equal(3, new[] { main.transported_rocks, main.loaded_logs, main.loaded_pallets }[mode - 1]);
 		Do("contact " + truck + " dest" + main.curr_destination, "wait 0.3");
 		Do("receive bob " + Last(packet), "wait 0.1");
 		Assert.False(shown());
