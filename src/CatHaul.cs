@@ -40,7 +40,7 @@ public class CatHaul : MonoBehaviour
 			int num = 0;
 			for (int i = 0; i < rocks.Length; i++)
 			{
-				if (trigger_incarcatura.bounds.Contains(rocks[i].transform.position))
+				if (rocks[i] != null && trigger_incarcatura.bounds.Contains(rocks[i].transform.position))
 				{
 					num++;
 				}
@@ -64,7 +64,7 @@ public class CatHaul : MonoBehaviour
 		}
 		else if (dipper_dir == -1)
 		{
-			if (Mathf.DeltaAngle(dipper.localEulerAngles.x, min_angle) < (float)min_angle)
+			if (Mathf.DeltaAngle(dipper.localEulerAngles.x, min_angle) < 0f)
 			{
 				dipper.localEulerAngles = new Vector3(dipper.localEulerAngles.x - 0.4f, 0f, 0f);
 			}

@@ -19,6 +19,7 @@ public class CustomPanel : MonoBehaviour {
 	}
 
 	public void Show(bool animated) {
+		StopAllCoroutines();
 		if (animated) {
 			// Custom Animation
 			main_obj.SetActive(true);

@@ -63,7 +63,7 @@ public class DumperTruck : Utilaj
 		}
 		else if (dipper_dir == -1)
 		{
-			if (Mathf.DeltaAngle(dipper.localEulerAngles.x, min_angle) > (float)min_angle)
+			if (Mathf.DeltaAngle(dipper.localEulerAngles.x, min_angle) > 0f)
 			{
 				dipper.localEulerAngles = new Vector3(dipper.localEulerAngles.x + 0.4f, 0f, 0f);
 			}
@@ -99,9 +99,9 @@ public class DumperTruck : Utilaj
 			{
 				bena_particles.Play();
 			}
-			if (Time.time - last_update_unloading > 2f && load_percent - 10 >= 0)
+			if (Time.time - last_update_unloading > 2f)
 			{
-				load_percent -= 10;
+				load_percent = Mathf.Max(load_percent - 10, 0);
 				last_update_unloading = Time.time;
 			}
 			pamant.localPosition = new Vector3(pamant.localPosition.x, Mathf.Lerp(pamant.localPosition.y, (float)(load_percent * 134 / 100), Time.deltaTime * 1f), pamant.localPosition.z);

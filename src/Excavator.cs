@@ -261,7 +261,7 @@ public class Excavator : MonoBehaviour
 				sound_loop1.Play();
 			}
 		}
-		else if (base_dir < -0.15f)
+		else if (base_dir < -0.25f)
 		{
 			base_pivot.localEulerAngles = new Vector3(0f, base_pivot.localEulerAngles.y - (0.1f + Mathf.Abs(base_dir) * 0.75f), 0f);
 			if (!sound_loop1.isPlaying)

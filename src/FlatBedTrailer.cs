@@ -40,7 +40,7 @@ public class FlatBedTrailer : MonoBehaviour
 			int num = 0;
 			for (int i = 0; i < objs_to_check.Length; i++)
 			{
-				if (inside_trigger_col.bounds.Contains(objs_to_check[i].transform.position))
+				if (objs_to_check[i] != null && inside_trigger_col.bounds.Contains(objs_to_check[i].transform.position))
 				{
 					num++;
 				}

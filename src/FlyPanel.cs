@@ -31,6 +31,7 @@ public class FlyPanel : MonoBehaviour
 
     public void Show(bool animated)
     {
+        StopAllCoroutines();
         if (animated)
         {
             main_obj.SetActive(true);

@@ -162,7 +162,7 @@ public class GameFacebook : MonoBehaviour {
 		// playing that game in some other game instance
 		if(score > bestScore)
 		{
-			_bestScore = score;
+			tempScore = score;
 		}
 		else
 		{
@@ -171,8 +171,8 @@ public class GameFacebook : MonoBehaviour {
 		
 		string graphPath = "me/scores";
 		
-		// The score is sent as a string under the "score" key, and the response callback does
-		// nothing with the reply.
+		// The score is sent as a string under the "score" key; bestScore rises once the post has
+		// succeeded.
 		Dictionary<string, object> data = new Dictionary<string, object>()
 		{
 			{"score", score.ToString()},
@@ -182,6 +182,10 @@ public class GameFacebook : MonoBehaviour {
 	}
 
 	private void OnPostGraphComplete(string error, object result) {
+		if(error == null && tempScore > bestScore)
+		{
+			_bestScore = tempScore;
+		}
 	}
 
 	/// GET MY INFO
@@ -239,7 +243,12 @@ public class GameFacebook : MonoBehaviour {
 	private void OnLeaderboardComplete(string error, object result)
 	{
 		Hashtable responseHash = result as Hashtable;
-		ArrayList array = responseHash["data"] as ArrayList;
+		// A failed request or a reply with no table leaves the lists as they are.
+		ArrayList array = responseHash != null ? responseHash["data"] as ArrayList : null;
+		if(array == null)
+		{
+			return;
+		}
 		
 		// Each call replaces all three lists, so entries at the same index describe the same
 		// player.

@@ -100,6 +100,7 @@ public class Minimap : MonoBehaviour
 		{
 			if(Vector3.Distance(gps_player.position,finish_point_icon.transform.position)>80f)
 			{
+				pointing_arrow.gameObject.SetActive(true);
 				look_finish_transform.position = gps_player.position;
 				
 				look_finish_transform.LookAt(finish_point_icon.transform);

@@ -59,7 +59,7 @@ public class Popup : MonoBehaviour
 	}
 }
 
-public class PopupText : MonoBehaviour
+public class PopupText
 {
 	public string text;
 	public int color;

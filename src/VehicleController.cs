@@ -72,6 +72,8 @@ public class VehicleController : CarController {
 		if (Level.GetDrivingMode () == 3) {
 			manual = true;
 			realmode = true;
+		} else {
+			realmode = false;
 		}
 	}
 
@@ -155,7 +157,7 @@ public class VehicleController : CarController {
 			}
 		}
 
-        if(mph == 1)
+        if(mph == 1 && !MainGameplay.paused)
         {
             // Applied after vehicleSpeed_Km is copied, so only vehicleSpeed holds miles per hour.
             vehicleSpeed *= 0.62f;

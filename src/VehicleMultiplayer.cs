@@ -106,7 +106,7 @@ public class VehicleMultiplayer : MonoBehaviour {
         // Kinematic, so the physics engine doesn't move it and the position comes from LateUpdate.
         rigidbody = gameObject.GetComponent<Rigidbody>();
         rigidbody.isKinematic = true;
-        rigidbody.centerOfMass = CenterOfMass.position;
+        rigidbody.centerOfMass = transform.InverseTransformPoint(CenterOfMass.position);
 
         // Rotation eases toward syncRotation each frame, so seeding it with the current rotation
         // keeps the vehicle facing the same way until a synced value arrives.

@@ -42,16 +42,17 @@ public class Wipers : MonoBehaviour {
 
 		if (!returned_wipers)
 		{
+			fake_time += Time.deltaTime;
 			if (!bus) {
 				for (int i = 0; i < wipers.Length; i++) {
 					// At speed 75, a full sweep from 0 to 90 and back takes 2.4 s.
-					wipers [i].localEulerAngles = new Vector3 (wipers [i].localEulerAngles.x, wipers [i].localEulerAngles.y, Mathf.PingPong (-Time.time * speed, 90.0f));
+					wipers [i].localEulerAngles = new Vector3 (wipers [i].localEulerAngles.x, wipers [i].localEulerAngles.y, Mathf.PingPong (-fake_time * speed, 90.0f));
 				}
 			} 
 			else
 			{
 				// On a bus, the second wiper mirrors the first by negating its angle.
-				wipers [0].localEulerAngles = new Vector3 (wipers [0].localEulerAngles.x, wipers [0].localEulerAngles.y, Mathf.PingPong (-Time.time * speed, 90.0f));
+				wipers [0].localEulerAngles = new Vector3 (wipers [0].localEulerAngles.x, wipers [0].localEulerAngles.y, Mathf.PingPong (-fake_time * speed, 90.0f));
 				wipers [1].localEulerAngles = new Vector3 (wipers [0].localEulerAngles.x, wipers [0].localEulerAngles.y, - wipers [0].localEulerAngles.z);
 			}
 

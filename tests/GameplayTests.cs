@@ -81,6 +81,8 @@ public class GameplayTests : GameTest
 		Assert.Equal(0.2f, vc.throttle, 2);
 
 		Level.SetDrivingMode(2);
+		Do("call dumper.VehicleController.RefreshSteeringMode");
+		Assert.False(vc.realmode);
 		Relaunch();
 		main = Play(0);
 		Do("touch began 152 280", "frames 1", "touch moved 280 152", "wait 0.5");
@@ -103,17 +105,25 @@ public class GameplayTests : GameTest
 	{
 		Launch();
 		MainGameplay main = Play(0);
+		void Load() { Slider(3, 0, 1); Do("contact excavator terrain"); Slider(3, 1, 1.5f); Slider(3, 0, 3.5f); }
+		Do("call Main.MainGameplay.ChangeVehicle");
+		// a part load tips out to nothing
+		Load();
+		Do("call Main.MainGameplay.ChangeVehicle");
+		Slider(0, 1, 8);
+		Assert.Equal(0, main.vehicles[0].dumpertruck.load_percent);
+		Slider(0, 0, 3);
 		Do("call Main.MainGameplay.ChangeVehicle");
 		for (int i = 0; i < 4; i++)
 		{
-			Slider(3, 0, 1);
-			Do("contact excavator terrain");
-			Slider(3, 1, 1.5f);
-			Slider(3, 0, 3.5f);
+			Load();
 			Assert.Equal(25 * (i + 1), main.vehicles[0].dumpertruck.load_percent);
 		}
-		Assert.Equal(4, Get<Deformer>("deformer_sphere").holes.Count);
+		Assert.Equal(5, Get<Deformer>("deformer_sphere").holes.Count);
 		Assert.Equal("100%", Get<UILabel>("val_load_progress").text);
+		Assert.True(main.Panels_Messages[2].active);
+		// shown again while it slides out, the message stays
+		Do("call message2.FlyPanel.Hide true", "frames 5", "call message2.FlyPanel.Show true", "wait 1");
 		Assert.True(main.Panels_Messages[2].active);
 		Assert.Equal(1, main.curr_destination);
 		Do("call Main.MainGameplay.ChangeVehicle");
@@ -337,7 +347,11 @@ public class GameplayTests : GameTest
 		Assert.True(Shown("map5/street_lamp/halo"));
 		Do("call Main.MainGameplay.BackToMenu", "wait 2");
 		main = Play(5);
-		Assert.NotEqual(0f, main.vehicles[0].GetComponent<Wipers>().wipers[0].localEulerAngles.z);
+		Transform wiper = main.vehicles[0].GetComponent<Wipers>().wipers[0];
+		Assert.NotEqual(0f, wiper.localEulerAngles.z);
+		// switched on again from rest, they start from rest
+		Do("set garbage.Wipers.wipering 0", "wait 3", "set garbage.Wipers.wipering 1", "frames 1");
+		Assert.InRange(wiper.localEulerAngles.z, 0.1f, 2f);
 		Do("call Main.MainGameplay.BackToMenu", "wait 2");
 		main = Play(2);
 		Trailer trailer = main.vehicles[0].trailer;

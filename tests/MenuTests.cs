@@ -65,6 +65,9 @@ public class MenuTests : GameTest
 		Do("click settings", "wait 1");
 		Assert.Contains("panels: panel_settings\n", Do("show"));
 		Assert.False(Shown("panel_main_body"));
+		// shown again while it slides out, the panel stays
+		Do("click back_settings", "frames 5", "click settings", "wait 1");
+		Assert.Contains("panels: panel_settings\n", Do("show"));
 		Do("click back_settings", "wait 1", "click career", "wait 1", "click vehicle_selected", "wait 1", "key Escape", "wait 1");
 		Assert.Contains("panels: panel_mode\n", Do("show"));
 		Do("key Escape", "wait 1", "key Escape", "wait 3", "key Escape", "wait 1");

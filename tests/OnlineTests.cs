@@ -107,6 +107,8 @@ public class OnlineTests : GameTest
 	public void Game_facebook_posts_a_score_saved_while_logged_out_once_the_session_has_its_permissions()
 	{
 		Launch();
+		// logged out, the score list is left empty
+		Do("call facebook.GameFacebook.GetLeaderBoard");
 		// the plain login, then the publish permission request, replay the post
 		Do("call facebook.GameFacebook.SaveScore 500", "frames 3");
 		Do("call facebook.GameFacebook.GetLeaderBoard");
@@ -265,7 +267,7 @@ public class OnlineTests : GameTest
 		Assert.True(shown());
 		Assert.InRange(main.curr_destination, 1, 4);
 		// the load lies in the bed, is counted and rides with the truck
-		Do("press gas", "set gas.UISlider.value 0", "wait 2", "release gas", "wait 3");
+		Do("press gas", "set gas.UISlider.value 0", "wait 2", "release gas", "wait 3", "press brake", "wait 2", "release brake");
 		Assert.True(main.vehicles[0].transform.position.z > 10);
 		Assert.Equal(3, new[] { main.transported_rocks, main.loaded_logs, main.loaded_pallets }[mode - 1]);
 		Do("contact " + truck + " dest" + main.curr_destination, "wait 0.3");
@@ -273,6 +275,11 @@ public class OnlineTests : GameTest
 		Assert.False(shown());
 		Assert.Equal(0, main.curr_destination);
 		Assert.Equal(1000, Level.GetTotalXP());
+		// the delivered load is no longer counted, and a second load counts once
+		Do("wait 3.5");
+		if (mode > 1) Assert.Equal(0, new[] { main.loaded_logs, main.loaded_pallets }[mode - 2]);
+		Do("contact " + truck + " dest0", "wait 3.5");
+		Assert.Equal(3, new[] { main.transported_rocks, main.loaded_logs, main.loaded_pallets }[mode - 1]);
 	}
 
 	[Fact]

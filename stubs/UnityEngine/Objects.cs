@@ -182,6 +182,11 @@ namespace UnityEngine
 			if (!co.done) Engine.coroutines.Add(co);
 			return co;
 		}
+
+		public void StopAllCoroutines()
+		{
+			foreach (Coroutine co in Engine.coroutines) if (co.owner == this) co.done = true;
+		}
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
