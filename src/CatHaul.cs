@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class CatHaul : MonoBehaviour
@@ -83,10 +82,10 @@ public class CatHaul : MonoBehaviour
 	{
 		if (rocks_mp != null)
 		{
-			UnityEngine.Object.Destroy(rocks_mp);
+			Destroy(rocks_mp);
 		}
 		vehicle.StopMe();
-		rocks_mp = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("rocks_mp"), rocks_spawn_mp.position, rocks_spawn_mp.rotation);
+		rocks_mp = (GameObject)Instantiate(Resources.Load("rocks_mp"), rocks_spawn_mp.position, rocks_spawn_mp.rotation);
 		rocks_state = 1;
 		rocks = GameObject.FindGameObjectsWithTag("rock");
 	}

@@ -55,7 +55,7 @@ public class DumperTruck : Utilaj
 			{
 				dipper.localEulerAngles = new Vector3(dipper.localEulerAngles.x - 0.4f, 0f, 0f);
 			}
-			dipper_door.localEulerAngles = new Vector3(0f - dipper.localEulerAngles.x, 0f, 0f);
+			dipper_door.localEulerAngles = new Vector3(-dipper.localEulerAngles.x, 0f, 0f);
 			if (!sound_bena.isPlaying)
 			{
 				sound_bena.Play();
@@ -67,7 +67,7 @@ public class DumperTruck : Utilaj
 			{
 				dipper.localEulerAngles = new Vector3(dipper.localEulerAngles.x + 0.4f, 0f, 0f);
 			}
-			dipper_door.localEulerAngles = new Vector3(0f - dipper.localEulerAngles.x, 0f, 0f);
+			dipper_door.localEulerAngles = new Vector3(-dipper.localEulerAngles.x, 0f, 0f);
 			if (!sound_bena.isPlaying)
 			{
 				sound_bena.Play();
@@ -83,7 +83,7 @@ public class DumperTruck : Utilaj
 	{
 		if (Time.time - last_update_loading < 5f)
 		{
-			pamant.localPosition = new Vector3(pamant.localPosition.x, Mathf.Lerp(pamant.localPosition.y, (float)(load_percent * 134 / 100), Time.deltaTime * 1f), pamant.localPosition.z);
+			pamant.localPosition = new Vector3(pamant.localPosition.x, Mathf.Lerp(pamant.localPosition.y, load_percent * 134 / 100, Time.deltaTime * 1f), pamant.localPosition.z);
 		}
 		if (Mathf.DeltaAngle(dipper.localEulerAngles.x, 0f) > 25f && load_percent > 0)
 		{
@@ -104,7 +104,7 @@ public class DumperTruck : Utilaj
 				load_percent = Mathf.Max(load_percent - 10, 0);
 				last_update_unloading = Time.time;
 			}
-			pamant.localPosition = new Vector3(pamant.localPosition.x, Mathf.Lerp(pamant.localPosition.y, (float)(load_percent * 134 / 100), Time.deltaTime * 1f), pamant.localPosition.z);
+			pamant.localPosition = new Vector3(pamant.localPosition.x, Mathf.Lerp(pamant.localPosition.y, load_percent * 134 / 100, Time.deltaTime * 1f), pamant.localPosition.z);
 			if (!sound_gravel_falling.isPlaying)
 			{
 				sound_gravel_falling.Play();
@@ -147,11 +147,11 @@ public class DumperTruck : Utilaj
 				sound_gravel_falling.Stop();
 			}
 		}
-		vehicle.main.progressbar_load_percent.value = (float)load_percent * 0.01f;
+		vehicle.main.progressbar_load_percent.value = load_percent * 0.01f;
 		vehicle.main.val_load_progress.text = load_percent + "%";
 		if (Time.time - last_update_mpaddpamant > 0.5f)
 		{
-			AddPamant(start: false);
+			AddPamant(false);
 		}
 	}
 
@@ -188,7 +188,7 @@ public class DumperTruck : Utilaj
 
 	public void AddPamantMP()
 	{
-		AddPamant(start: true);
+		AddPamant(true);
 		last_update_mpaddpamant = Time.time;
 	}
 }

@@ -128,15 +128,15 @@ public class Excavator : MonoBehaviour
 		{
 			if (Mathf.DeltaAngle(bucket.localEulerAngles.x, 0f) > 30f)
 			{
-				icon_in.SetActive(value: false);
-				icon_ok.SetActive(value: true);
-				icon_out.SetActive(value: false);
+				icon_in.SetActive(false);
+				icon_ok.SetActive(true);
+				icon_out.SetActive(false);
 			}
 			else
 			{
-				icon_in.SetActive(value: false);
-				icon_ok.SetActive(value: false);
-				icon_out.SetActive(value: true);
+				icon_in.SetActive(false);
+				icon_ok.SetActive(false);
+				icon_out.SetActive(true);
 			}
 		}
 		if (can_take_load && !loaded && Mathf.DeltaAngle(bucket.localEulerAngles.x, 0f) < -5f)
@@ -151,9 +151,9 @@ public class Excavator : MonoBehaviour
 			taking_particles.Stop();
 			particles_state = 0;
 			added_pamant = false;
-			icon_in.SetActive(value: false);
-			icon_ok.SetActive(value: true);
-			icon_out.SetActive(value: false);
+			icon_in.SetActive(false);
+			icon_ok.SetActive(true);
+			icon_out.SetActive(false);
 			Debug.Log("Loaded");
 		}
 		if (can_take_load && Mathf.DeltaAngle(bucket.localEulerAngles.x, 0f) < 15f)
@@ -172,12 +172,11 @@ public class Excavator : MonoBehaviour
 				unloading = true;
 				loaded = false;
 			}
-			Vector3 direction = falling_particles.transform.TransformDirection(Vector3.forward);
-			if (Physics.Raycast(falling_particles.transform.position, direction, 15f, bena_layermask))
+			if (Physics.Raycast(falling_particles.transform.position, falling_particles.transform.TransformDirection(Vector3.forward), 15f, bena_layermask))
 			{
-				icon_in.SetActive(value: false);
-				icon_ok.SetActive(value: false);
-				icon_out.SetActive(value: true);
+				icon_in.SetActive(false);
+				icon_ok.SetActive(false);
+				icon_out.SetActive(true);
 			}
 		}
 		if (unloading)
@@ -191,10 +190,9 @@ public class Excavator : MonoBehaviour
 				Debug.DrawRay(falling_particles.transform.position, falling_particles.transform.TransformDirection(Vector3.forward) * 15f, Color.green);
 				if (Level.multiplayer == 0)
 				{
-					Vector3 direction2 = falling_particles.transform.TransformDirection(Vector3.forward);
-					if (Physics.Raycast(falling_particles.transform.position, direction2, 15f, bena_layermask) && !added_pamant)
+					if (Physics.Raycast(falling_particles.transform.position, falling_particles.transform.TransformDirection(Vector3.forward), 15f, bena_layermask) && !added_pamant)
 					{
-						vehicle.main.vehicles[0].dumpertruck.AddPamant(start: true);
+						vehicle.main.vehicles[0].dumpertruck.AddPamant(true);
 						added_pamant = true;
 					}
 				}
@@ -222,7 +220,7 @@ public class Excavator : MonoBehaviour
 			{
 				if (Level.multiplayer == 0)
 				{
-					vehicle.main.vehicles[0].dumpertruck.AddPamant(start: false);
+					vehicle.main.vehicles[0].dumpertruck.AddPamant(false);
 				}
 				else
 				{

@@ -95,10 +95,10 @@ public class FlatBedTrailer : MonoBehaviour
 	{
 		if (load_mp != null)
 		{
-			UnityEngine.Object.Destroy(load_mp);
+			Destroy(load_mp);
 		}
 		vehicle.StopMe();
-		load_mp = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("load_mp"), load_spawn_mp.position, load_spawn_mp.rotation);
+		load_mp = (GameObject)Instantiate(Resources.Load("load_mp"), load_spawn_mp.position, load_spawn_mp.rotation);
 		objs_to_check = GameObject.FindGameObjectsWithTag("pallet");
 		load_state = 1;
 	}
@@ -107,7 +107,7 @@ public class FlatBedTrailer : MonoBehaviour
 	{
 		if (load_mp != null)
 		{
-			UnityEngine.Object.Destroy(load_mp);
+			Destroy(load_mp);
 		}
 		load_state = 0;
 	}
