@@ -111,19 +111,19 @@ public class AI_BikeTraffic : MonoBehaviour {
 						// The coin flip picks a direction rule. With rnd 0 the next point must be
 						// farther from the truck than this one; with rnd 1 it must be nearer.
 						int rnd = Random.Range(0, 2);
-						float p1;
-						float p2;
+						float closestDistance;
+						float biggestDistance;
 						if(rnd == 0) {
-							p1 = distance_Next;
-							p2 = distance;						
+							closestDistance = distance_Next;
+							biggestDistance = distance;						
 						}
 						else {
-							p1 = distance;
-							p2 = distance_Next;	
+							closestDistance = distance;
+							biggestDistance = distance_Next;	
 						}
 						// A point qualifies only strictly inside the band: with 200 and 350, a
 						// point 250 away passes, but one exactly 200 away does not.
-						if (distance > minimumDistance && distance < maximumDistance && p1 > p2 && !CheckSomethingNear (cWaypoint)) {
+						if (distance > minimumDistance && distance < maximumDistance && closestDistance > biggestDistance && !CheckSomethingNear (cWaypoint)) {
 							Spawn (cWaypoint, cWaypoint_Next);
 						}
 					}
@@ -135,16 +135,16 @@ public class AI_BikeTraffic : MonoBehaviour {
 		
 	bool CheckSomethingNear (Transform w)
 	{
-		bool r = false;
+		bool nearby = false;
 		// Any collider tagged Traffic within 15 units, or 30 when highway is set, blocks the
 		// spawn.
 		float rad = 15;
 		if(highway) rad = 30;
 		Collider[] hitColliders = Physics.OverlapSphere(w.position, rad);
 		for(int i = 0; i < hitColliders.Length; i++) {
-			if(hitColliders[i].tag == "Traffic") r = true;
+			if(hitColliders[i].tag == "Traffic") nearby = true;
 		}
-		return r;
+		return nearby;
 	}
 	
 	public void DecreaseBikes()
@@ -171,9 +171,9 @@ public class AI_BikeTraffic : MonoBehaviour {
 
 
 		// The bike is taken from the Traffic pool 0.2 units above the point.
-		GameObject car = PathologicalGames.PoolManager.Pools["Traffic"].Spawn("traffic_bike", new Vector3(pos.position.x, pos.position.y + 0.2f, pos.position.z), pos.rotation).gameObject; //Traffic
+		GameObject bike = PathologicalGames.PoolManager.Pools["Traffic"].Spawn("traffic_bike", new Vector3(pos.position.x, pos.position.y + 0.2f, pos.position.z), pos.rotation).gameObject; //Traffic
 
-		BikeRider bikeController = car.GetComponent<BikeRider> ();
+		BikeRider bikeController = bike.GetComponent<BikeRider> ();
 
 		bikeController.Initiate (this, closedTrack, waypoints, next_waypoint, truck.transform);
 
@@ -200,23 +200,23 @@ public class AI_BikeTraffic : MonoBehaviour {
 	
 	Transform[] GetAllChildren(Transform t)
 	{
-		Transform[] v = new Transform[t.childCount];
+		Transform[] children = new Transform[t.childCount];
 		int i = 0;
 		foreach (Transform child in t) {
 			//child is your child transform
-			v[i++] = child;
+			children[i++] = child;
 		}
-		return v;
+		return children;
 	}
 	
 	public void KillAllCars()
 	{
 		// Only AI_Car components under the Traffic pool are reached; totalBikes is not changed
 		// here.
-		AI_Car[] v = PathologicalGames.PoolManager.Pools["Traffic"].GetComponentsInChildren<AI_Car>();
-		for(int i = 0; i < v.Length; i++)
+		AI_Car[] cars = PathologicalGames.PoolManager.Pools["Traffic"].GetComponentsInChildren<AI_Car>();
+		for(int i = 0; i < cars.Length; i++)
 		{
-			v[i].KillMe();
+			cars[i].KillMe();
 		}
 	}
 	
@@ -225,10 +225,10 @@ public class AI_BikeTraffic : MonoBehaviour {
 		// Later distance checks and spawns use the new target, while existing AI_Car instances get
 		// it through player.
 		truck = p.gameObject;
-		AI_Car[] v = PathologicalGames.PoolManager.Pools["Traffic"].GetComponentsInChildren<AI_Car>();
-		for(int i = 0; i < v.Length; i++)
+		AI_Car[] cars = PathologicalGames.PoolManager.Pools["Traffic"].GetComponentsInChildren<AI_Car>();
+		for(int i = 0; i < cars.Length; i++)
 		{
-			v[i].player = p;
+			cars[i].player = p;
 		}
 	}
 }

@@ -36,15 +36,15 @@ public class CatHaul : MonoBehaviour
 	{
 		if (Time.time - last_update_check > 2f)
 		{
-			int num = 0;
+			int curr_rocks = 0;
 			for (int i = 0; i < rocks.Length; i++)
 			{
 				if (rocks[i] != null && trigger_incarcatura.bounds.Contains(rocks[i].transform.position))
 				{
-					num++;
+					curr_rocks++;
 				}
 			}
-			vehicle.main.transported_rocks = num;
+			vehicle.main.transported_rocks = curr_rocks;
 		}
 	}
 

@@ -37,15 +37,15 @@ public class FlatBedTrailer : MonoBehaviour
 	{
 		if (Time.time - last_update_check > 3f)
 		{
-			int num = 0;
+			int curr_pallets = 0;
 			for (int i = 0; i < objs_to_check.Length; i++)
 			{
 				if (objs_to_check[i] != null && inside_trigger_col.bounds.Contains(objs_to_check[i].transform.position))
 				{
-					num++;
+					curr_pallets++;
 				}
 			}
-			vehicle.main.loaded_pallets = num;
+			vehicle.main.loaded_pallets = curr_pallets;
 		}
 	}
 

@@ -156,8 +156,8 @@ public class Gameplay_GPGS : MonoBehaviour
 		}
 		if( bytes[0] == msg_stats )
 		{
-			VehicleStatsGPGS vehtats_msg = VehicleStatsGPGS.Deserialize(bytes);
-			onVehStatsReceived( vehtats_msg, senderParticipantId );
+			VehicleStatsGPGS vehstats_msg = VehicleStatsGPGS.Deserialize(bytes);
+			onVehStatsReceived( vehstats_msg, senderParticipantId );
 		}
 		if( bytes[0] == msg_excavator )
 		{
@@ -293,14 +293,14 @@ public class Gameplay_GPGS : MonoBehaviour
 	/// Applies one lights and horn packet to the sender's vehicle. The value -50 means leave that
 	/// light unchanged. Horn is on only for exactly 1.
 	/// </summary>
-	void onVehStatsReceived( VehicleStatsGPGS vehtats_msg, string sender_pID )
+	void onVehStatsReceived( VehicleStatsGPGS vehstats_msg, string sender_pID )
 	{
 		for( int i = 0; i < players.Count; i++ )
 		{
 			if( players[i].participant_id == sender_pID )
 			{
 				bool horn = false;
-				if( vehtats_msg.horn == 1 )
+				if( vehstats_msg.horn == 1 )
 				{
 					horn = true;
 				}
@@ -308,32 +308,32 @@ public class Gameplay_GPGS : MonoBehaviour
 				// The -50 check has to come first, because -50 is also below 10 and would
 				// otherwise be passed to TurnSignals. Example: 20 turns hazards on, 10 turns them
 				// off, 3 goes to TurnSignals, and 15 changes nothing.
-				if( vehtats_msg.blinkers != -50 )
+				if( vehstats_msg.blinkers != -50 )
 				{
-					if( vehtats_msg.blinkers < 10 )
+					if( vehstats_msg.blinkers < 10 )
 					{
-						players[i].TurnSignals( vehtats_msg.blinkers );
+						players[i].TurnSignals( vehstats_msg.blinkers );
 					}
-					else if( vehtats_msg.blinkers == 10 )
+					else if( vehstats_msg.blinkers == 10 )
 					{
 						players[i].Hazards( false );
 					}
-					else if( vehtats_msg.blinkers == 20 )
+					else if( vehstats_msg.blinkers == 20 )
 					{
 						players[i].Hazards( true );
 					}
 				}
-				if( vehtats_msg.headlights != -50 )
+				if( vehstats_msg.headlights != -50 )
 				{
-					players[i].Headlights( vehtats_msg.headlights );
+					players[i].Headlights( vehstats_msg.headlights );
 				}
-				if( vehtats_msg.stoplights != -50 )
+				if( vehstats_msg.stoplights != -50 )
 				{
-					players[i].StopLights( vehtats_msg.stoplights );
+					players[i].StopLights( vehstats_msg.stoplights );
 				}
-				if( vehtats_msg.rearlights != -50 )
+				if( vehstats_msg.rearlights != -50 )
 				{				
-					players[i].RearLights( vehtats_msg.rearlights );
+					players[i].RearLights( vehstats_msg.rearlights );
 				}
 			}
 		}
@@ -491,16 +491,16 @@ public class Gameplay_GPGS : MonoBehaviour
 	/// </summary>
 	public void SendVehicleStats( int m_horn, int m_blinkers, int m_headlights, int m_stoplights, int m_rearlights )
 	{
-		VehicleStatsGPGS vehtats_msg = new VehicleStatsGPGS();
-		vehtats_msg.msg_id = msg_stats;
-		vehtats_msg.horn = m_horn;
-		vehtats_msg.blinkers = m_blinkers;
-		vehtats_msg.headlights = m_headlights;
-		vehtats_msg.stoplights = m_stoplights;
-		vehtats_msg.rearlights = m_rearlights;
-		vehtats_msg.money = 0;
+		VehicleStatsGPGS vehstats_msg = new VehicleStatsGPGS();
+		vehstats_msg.msg_id = msg_stats;
+		vehstats_msg.horn = m_horn;
+		vehstats_msg.blinkers = m_blinkers;
+		vehstats_msg.headlights = m_headlights;
+		vehstats_msg.stoplights = m_stoplights;
+		vehstats_msg.rearlights = m_rearlights;
+		vehstats_msg.money = 0;
 		
-		byte[] msg_st = vehtats_msg.Serialize();
+		byte[] msg_st = vehstats_msg.Serialize();
 		GPGMultiplayer.sendReliableRealtimeMessageToAll(msg_st);
 	}
 

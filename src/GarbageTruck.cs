@@ -16,7 +16,7 @@ public class GarbageTruck : MonoBehaviour
     Transform currGarbage;
     public Transform garbage_pos_in;
 
-    bool can_take_gargabe;
+    bool can_take_garbage;
     bool garbage_taken;
     bool garbage_emptied;
     public ParticleSystem garbage_fall_particles;
@@ -28,14 +28,14 @@ public class GarbageTruck : MonoBehaviour
     void LateUpdate()
     {
         // Take garbage
-        if (can_take_gargabe && !garbage_taken)
+        if (can_take_garbage && !garbage_taken)
         {
             if (currGarbage != null)
             {
                 if (Mathf.DeltaAngle(brat_baza.localEulerAngles.z, 0) > 15f)
                 {
                     garbage_taken = true;
-                    can_take_gargabe = false;
+                    can_take_garbage = false;
 
                     currGarbage.GetComponent<Rigidbody>().isKinematic = true;
                     currGarbage.GetComponentsInChildren<BoxCollider>()[1].enabled = false;
@@ -70,7 +70,7 @@ public class GarbageTruck : MonoBehaviour
                     {
                         garbage_emptied = false;
                         garbage_taken = false;
-                        can_take_gargabe = true;
+                        can_take_garbage = true;
                         currGarbage.GetComponent<Rigidbody>().isKinematic = false;
                         currGarbage.GetComponentsInChildren<BoxCollider>()[1].enabled = true;
                         currGarbage = null;
@@ -89,7 +89,7 @@ public class GarbageTruck : MonoBehaviour
             if (Mathf.DeltaAngle(brat_baza.localEulerAngles.z, 0) < 10f)
             {
                 Debug.Log("Can take garbage");
-                can_take_gargabe = true;
+                can_take_garbage = true;
                 currGarbage = col.transform;
                 currGarbage.gameObject.GetComponent<Garbage>().Hide();
             }
